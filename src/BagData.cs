@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class BagData
+{
+    public int[] Records = new int[4];
+}

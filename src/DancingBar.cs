@@ -1,0 +1,64 @@
+using System.Collections.Generic;
+using SonicBloom.Koreo;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class DancingBar : MonoBehaviour
+{
+    private readonly List<GameObject> _bars = new List<GameObject>();
+    private Animator _anim;
+    private LayoutGroupToggler _myLayoutGroupToggler;
+
+    private void OnEnable()
+    {
+        GetBars();
+    }
+
+    private void Start()
+    {
+        _anim = GetComponentInChildren<Animator>();
+        _myLayoutGroupToggler = GetComponent<LayoutGroupToggler>();
+    }
+
+    private void GetBars()
+    {
+        foreach (Transform child in transform)
+        {
+            _bars.Add(child.gameObject);
+        }
+
+        for (int i = _bars.Count - 1; i > 0; i--)
+        {
+            _bars[i].SetActive(false);
+        }
+    }
+
+    public void Bounce(KoreographyEvent koreographyEvent)
+    {
+        if(_anim.isActiveAndEnabled) _anim.SetTrigger("Bounce");
+    }
+
+    public void UpdateBars(float percentage)
+    {
+        float currentPercentageToDoo = percentage * 10;
+        foreach (GameObject bar in _bars)
+        {
+            bool toBeginBooing = false;
+            if (currentPercentageToDoo >= 0.0f)
+            {
+                toBeginBooing = true;
+                --currentPercentageToDoo;
+            }
+            bar.SetActive(toBeginBooing);
+        }
+        _myLayoutGroupToggler.ToggleLayoutGroup();
+    }
+    public void SetupMyColor(Constants.RecordAndDancerColors colors)
+    {
+        Color neededColor = SupportClass.ResolveColor(colors);
+        foreach (GameObject bar in _bars)
+        {
+            bar.GetComponent<Image>().color = neededColor;
+        }
+    }
+}

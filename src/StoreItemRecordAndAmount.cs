@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class StoreItemRecordAndAmount
+{
+    public RecordScriptableObject Record;
+    public int Amount;
+}

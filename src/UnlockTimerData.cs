@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class UnlockTimerData
+{
+    public int LevelId;
+    public DateTime UnlockStarted;
+}

@@ -1,0 +1,9 @@
+using System;
+
+[Serializable]
+public class UpgradeData
+{
+    public int RecordID;
+    public int Level;
+    public int OwnedCopies;
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class VersionCheckerScript : MonoBehaviour {
+
+	void Start ()
+	{
+	    GetComponent<Text>().text = Application.version;
+	}
+}
