@@ -1,0 +1,46 @@
+// The start: builds the game's scenes, boots the city (or a gig, or an example scene) and takes typed lines
+// from standard input until it ends.
+using System;
+using System.IO;
+using UnityEngine;
+
+namespace Host
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            var save = Environment.GetEnvironmentVariable("DJGAME_SAVE_DIR") ?? Application.persistentDataPath;
+            var seed = 0;
+            var gig = -1;
+            for (var i = 0; i + 1 < args.Length; i += 2)
+            {
+                switch (args[i])
+                {
+                    case "--save": save = args[i + 1]; break;
+                    case "--seed": seed = int.Parse(args[i + 1]); break;
+                    case "--gig": gig = int.Parse(args[i + 1]); break;
+                }
+            }
+            Game.Setup(save, seed);
+            if (gig >= 0)
+            {
+                Engine.LoadSceneNow(gig);
+                Engine.Step();
+            }
+            else
+            {
+                Game.Boot();
+            }
+            var player = new Player(Console.Out);
+            player.Show();
+            string line;
+            while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
+            {
+                Console.WriteLine("> " + line);
+                player.Do(line);
+            }
+            return 0;
+        }
+    }
+}

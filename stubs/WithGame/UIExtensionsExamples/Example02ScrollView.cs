@@ -1,0 +1,34 @@
+// Stand-in for the UI Extensions example scroll view of the second example: fed by UpdateData and moved by
+// its position controller like the first; a pressed cell becomes the selected one and is scrolled to.
+using System.Collections.Generic;
+
+namespace UnityEngine.UI.Extensions.Examples
+{
+    public class Example02ScrollView : FancyScrollView<Example02CellDto, Example02ScrollViewContext>
+    {
+        private const float ScrollDuration = 0.4f;
+
+        [SerializeField] private ScrollPositionController scrollPositionController;
+
+        protected override void Awake()
+        {
+            base.Awake();
+            scrollPositionController.OnUpdatePosition.AddListener(UpdatePosition);
+            context = new Example02ScrollViewContext { OnPressedCell = OnPressedCell };
+        }
+
+        public void UpdateData(List<Example02CellDto> data)
+        {
+            cellData = data;
+            scrollPositionController.SetDataCount(cellData.Count);
+            UpdateContents();
+        }
+
+        private void OnPressedCell(Example02ScrollViewCell cell)
+        {
+            context.SelectedIndex = cell.DataIndex;
+            scrollPositionController.ScrollTo(cell.DataIndex, ScrollDuration);
+            UpdateContents();
+        }
+    }
+}
