@@ -28,5 +28,13 @@ namespace Host
             Engine.LoadSceneNow((int)Constants.Scenes.City);
             Engine.Step();
         }
+
+        /// <summary>Boots the city, then goes straight to a gig scene, as a gig started from the city does.</summary>
+        public static void BootGig(Constants.Scenes gig)
+        {
+            Boot();
+            Engine.LoadSceneNow((int)gig);
+            Engine.Step();
+        }
     }
 }

@@ -66,9 +66,7 @@ namespace Host
 
         static void TypeInto(GameObject go, string text)
         {
-            var field = go.GetComponent<InputField>();
-            field.text = text;
-            field.onEndEdit.Invoke(text);
+            go.GetComponent<InputField>().text = text;
             Engine.Step();
         }
 

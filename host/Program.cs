@@ -23,15 +23,8 @@ namespace Host
                 }
             }
             Game.Setup(save, seed);
-            if (gig >= 0)
-            {
-                Engine.LoadSceneNow(gig);
-                Engine.Step();
-            }
-            else
-            {
-                Game.Boot();
-            }
+            if (gig >= 0) Game.BootGig((Constants.Scenes)gig);
+            else Game.Boot();
             var player = new Player(Console.Out);
             player.Show();
             string line;

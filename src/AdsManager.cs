@@ -8,7 +8,7 @@
  * computes the cash and gem amounts the handlers pay.
  */
 using System;
-using Constants;
+using static Constants;
 using UnityEngine;
 using UnityEngine.Analytics;
 using UnityEngine.Advertisements;

@@ -123,6 +123,12 @@ public static class Constants
         Club
     }
 
+    public static class SceneIndexes
+    {
+        public const int MainMenu = 0;
+        public const int GigMode1 = 1;
+    }
+
     public enum CurrencyTypes
     {
         Cash,
@@ -176,7 +182,9 @@ public static class Constants
         Dancing,
         WalkingToFloor,
         WalkingToWall,
-        Angry
+        Angry,
+        Bored,
+        DoneDancing
     }
 
     public enum AdRewards

@@ -140,7 +140,7 @@ public class MapMenu : SimpleMenu<MapMenu> {
 
 		if (UnityEngine.Random.Range(0, 100) <= _adOfferChancePercentage) {
 			_adCar.SetActive(true);
-			AnalyticsHandler.Instance.AdOffered(isSkippable: AdsManager.Instance.IsAdRewarded(), ad_network: AdsManager.Instance.CurrentAdvertisingNetwork, placement_id: AdsManager.Instance.PlacementId.ToString(), adSource: AnalyticsHandler.AdSource.Car);
+			AnalyticsHandler.Instance.AdOffered(rewarded: AdsManager.Instance.IsAdRewarded(), network: AdsManager.Instance.CurrentAdvertisingNetwork, placementId: AdsManager.Instance.PlacementId.ToString(), adSource: AnalyticsHandler.AdSource.Car);
 		}
 
 		AdDroneHandler.Instance.CityStarted();
@@ -160,7 +160,7 @@ public class MapMenu : SimpleMenu<MapMenu> {
 	public void CenterOnAdOffer(float secondsToWait) {
 		_mapScrollRect.normalizedPosition = Vector2.zero;
 		_adCar.SetActive(true);
-		AnalyticsHandler.Instance.AdOffered(isSkippable: AdsManager.Instance.IsAdRewarded(), ad_network: AdsManager.Instance.CurrentAdvertisingNetwork, placement_id: AdsManager.Instance.PlacementId.ToString(), adSource: AnalyticsHandler.AdSource.Car);
+		AnalyticsHandler.Instance.AdOffered(rewarded: AdsManager.Instance.IsAdRewarded(), network: AdsManager.Instance.CurrentAdvertisingNetwork, placementId: AdsManager.Instance.PlacementId.ToString(), adSource: AnalyticsHandler.AdSource.Car);
 		StartCoroutine(WaitAndScroll(secondsToWait));
 	}
 
@@ -174,7 +174,7 @@ public class MapMenu : SimpleMenu<MapMenu> {
 			_adDroneAnimator.SetTrigger("FlyIn");
 		}
 
-		AnalyticsHandler.Instance.AdOffered(isSkippable: AdsManager.Instance.IsAdRewarded(), ad_network: AdsManager.Instance.CurrentAdvertisingNetwork, placement_id: AdsManager.Instance.PlacementId.ToString(), adSource: AnalyticsHandler.AdSource.Drone);
+		AnalyticsHandler.Instance.AdOffered(rewarded: AdsManager.Instance.IsAdRewarded(), network: AdsManager.Instance.CurrentAdvertisingNetwork, placementId: AdsManager.Instance.PlacementId.ToString(), adSource: AnalyticsHandler.AdSource.Drone);
 	}
 
 	public void DroneFlyOut() {

@@ -5,11 +5,11 @@ using UnityEngine;
 
 public static class SupportClass
 {
-    public static string GetTimeMinutesSecondsAsString(TimeSpan timeSpan)
+    public static string GetTimeMinutesSecondsAsString(this TimeSpan timeSpan)
     {
         return $"{timeSpan.Minutes:#0}:{timeSpan.Seconds:00}";
     }
-    public static string GetTimeHoursMinutesAsString(TimeSpan timeSpan)
+    public static string GetTimeHoursMinutesAsString(this TimeSpan timeSpan)
     {
         return $"{timeSpan.Hours:#0}h {timeSpan.Minutes:00}min";
     }

@@ -236,7 +236,7 @@ public class WaveformHandler : Singleton<WaveformHandler>
 
   private void MoveWaveforms ()
   {
-    if (Singleton<GameController>.Instance.LeftPlayerSongState != Constants.PlayerSongState.NotStarted)
+    if (Singleton<GameController>.Instance.LeftPlayerSongState != Constants.SongState.Empty)
     {
       _leftWavePosPercentage =
         (float) Singleton<MusicController>.Instance.LeftKoreographer.GetMusicSampleTime () / _leftMusicSampleLength;
@@ -249,7 +249,7 @@ public class WaveformHandler : Singleton<WaveformHandler>
         _leftWaveRectTransform.anchoredPosition = new Vector2 (-leftPos + _delayAdjustment, 0);
       }
     }
-    if (Singleton<GameController>.Instance.RightPlayerSongState != Constants.PlayerSongState.NotStarted)
+    if (Singleton<GameController>.Instance.RightPlayerSongState != Constants.SongState.Empty)
     {
       _rightWavePosPercentage =
         (float) Singleton<MusicController>.Instance.RightKoreographer.GetMusicSampleTime () / _rightMusicSampleLength;

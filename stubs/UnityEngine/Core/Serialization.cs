@@ -43,7 +43,12 @@ namespace UnityEngine
             if (depth > 7) return;
             foreach (var f in Fields(target.GetType()).Where(IsSerialized))
             {
-                if (f.GetValue(target) != null) continue;
+                var current = f.GetValue(target);
+                if (current != null)
+                {
+                    if (IsSerializableClass(current.GetType())) FillFields(current, depth + 1);
+                    continue;
+                }
                 var type = f.FieldType;
                 object value = null;
                 if (type == typeof(string)) value = "";

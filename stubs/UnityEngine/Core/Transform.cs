@@ -104,10 +104,12 @@ namespace UnityEngine
 
         public void LookAt(Transform target) => LookAt(target.position);
 
-        public void LookAt(Vector3 worldPosition)
+        public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
+
+        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
         {
             var direction = worldPosition - position;
-            if (direction != Vector3.zero) rotation = Quaternion.LookRotation(direction);
+            if (direction != Vector3.zero) rotation = Quaternion.LookRotation(direction, worldUp);
         }
 
         public Transform Find(string path)

@@ -1,0 +1,46 @@
+using System;
+using System.IO;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>A fresh player per test: own save folder, fixed seed, the host's scenes; no exception may be logged.</summary>
+    public abstract class GameTest : IDisposable
+    {
+        protected readonly string SaveDir = Path.Combine(Path.GetTempPath(), "djgame-tests", Guid.NewGuid().ToString("N"));
+        protected readonly StringWriter Output = new StringWriter();
+        protected readonly StringWriter Log = new StringWriter();
+        protected readonly Player Player;
+
+        protected GameTest()
+        {
+            Debug.Output = Log;
+            Game.Setup(SaveDir, 1);
+            Player = new Player(Output);
+        }
+
+        /// <summary>Starts the game again on the same save folder, as a restart does.</summary>
+        protected void Restart()
+        {
+            Game.Setup(SaveDir, 1);
+            Game.Boot();
+        }
+
+        protected void Do(params string[] lines)
+        {
+            foreach (var line in lines) Assert.True(Player.Do(line), $"{line}\n{Output}");
+        }
+
+        protected string Screen => string.Join("\n", Player.Screen());
+
+        protected static T The<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
+
+        public virtual void Dispose()
+        {
+            Assert.True(Engine.Exceptions.Count == 0, $"exceptions logged:\n{Log}");
+            Directory.Delete(SaveDir, true);
+        }
+    }
+}
