@@ -137,6 +137,7 @@ namespace Host
             var menu = MenuPrefab<StoreMenu>("StoreMenu", true);
             var root = menu.gameObject;
             var store = root.AddComponent<Store>();
+            store.Set("_redShakeCash", Shaking(Counter(root, "StoreCashText", "Cash"))).Set("_redShakeGems", Shaking(Counter(root, "StoreGemsText", "Gems")));
             var tabs = Scroller<ScrollRect>(root, "StoreTabs");
             var snap = tabs.gameObject.AddComponent<ScrollSnap>();
             tabs.onValueChanged.AddListener(menu.PageScrolled);
@@ -146,6 +147,7 @@ namespace Host
             navi.Set("_pageButtonImages", tabButtons.Select(b => b.image).ToArray());
             menu.Set("_tabsScrollSnap", snap).Set("_naviBarHandler", navi);
             Tap(root, "StoreBackButton", menu.OnBackPressed);
+            store.Set("_headerText", Label(pages[0], "StoreHeaderText"));
             Tap(pages[0], "RestockButton", store.OnClickRestockButton);
             var gems = Scroller<ScrollRectEx>(pages[1], "GemsScrollRect");
             store.Set("_storeItemPrefab", StoreItemPrefab("StoreItem")).Set("_bundleItemPrefab", BundleItemPrefab("BundleItem"))
@@ -153,10 +155,8 @@ namespace Host
                 .Set("_itemsForSale", content.RecordStoreItems).Set("_gemsToCashScrollRect", gems)
                 .Set("_gemsToCashItemsForSale", content.GemsToCashItems).Set("_gemsCashContent", gems.content)
                 .Set("_firstBundleContent", pages[2].Child("FirstBundleContent").transform).Set("_bundleContent", pages[2].Child("BundlesContent").transform)
-                .Set("_redShakeCash", Shaking(Counter(root, "StoreCashText", "Cash"))).Set("_redShakeGems", Shaking(Counter(root, "StoreGemsText", "Gems")))
                 .Set("_percentageToDrawFromAllRecords", content.StoreDealsShare).Set("_amountOfFreebies", content.StoreFreebies)
-                .Set("_headerText", Label(pages[0], "StoreHeaderText")).Set("_restockCurrency", Constants.CurrencyTypes.Gems)
-                .Set("_restockPrice", content.RestockGems);
+                .Set("_restockCurrency", Constants.CurrencyTypes.Gems).Set("_restockPrice", content.RestockGems);
             return menu;
         }
 
@@ -165,17 +165,18 @@ namespace Host
             var root = Engine.CreatePrefab(name);
             var item = root.AddComponent<StoreItem>();
             var button = Clickable(root, item.ItemClick);
+            item.Set("_nameText", Label(root, "ItemName")).Set("_infoText", Label(root, "ItemInfo")).Set("_priceText", Label(root, "ItemPrice"))
+                .Set("_priceImage", Picture(root, "PriceIcon")).Set("_outOfStockText", Label(root, "OutOfStock", "OUT OF STOCK"))
+                .Set("_itemImage", Picture(root, "ItemImage")).Set("_button", button).Set("_stockAmountText", Label(root, "Stock"))
+                .Set("_cashSprite", Art("Cash")).Set("_gemSprite", Art("Gem")).Set("_infoColorRecord", (Color32)Color.white)
+                .Set("_infoColorGemsToCash", (Color32)Color.green);
             var bar = root.Child<UpgradeBarHandler>("UpgradeBar");
             bar.Set("_fillmentSlider", Bar(bar.gameObject, "UpgradeSlider")).Set("_fillmentText", Label(bar.gameObject, "UpgradeCopies"));
             bar.gameObject.SetActive(false);
             var freebie = root.Child("Freebie");
             Label(freebie, "FreebieText", "FREE");
             freebie.SetActive(false);
-            item.Set("_nameText", Label(root, "ItemName")).Set("_infoText", Label(root, "ItemInfo")).Set("_priceText", Label(root, "ItemPrice"))
-                .Set("_priceImage", Picture(root, "PriceIcon")).Set("_outOfStockText", Label(root, "OutOfStock", "OUT OF STOCK"))
-                .Set("_itemImage", Picture(root, "ItemImage")).Set("_button", button).Set("_stockAmountText", Label(root, "Stock"))
-                .Set("_cashSprite", Art("Cash")).Set("_gemSprite", Art("Gem")).Set("_infoColorRecord", (Color32)Color.white)
-                .Set("_infoColorGemsToCash", (Color32)Color.green).Set("_freebieParent", freebie).Set("_upgradeBar", bar);
+            item.Set("_freebieParent", freebie).Set("_upgradeBar", bar);
             return root;
         }
 
@@ -264,7 +265,7 @@ namespace Host
         }
 
         /// <summary>The tutorial overlay: manager and player bubbles, the name prompt and the full-screen "next" button.</summary>
-        public static TutorialMenu TutorialMenuPrefab()
+        static TutorialMenu TutorialMenuPrefab()
         {
             var menu = MenuPrefab<TutorialMenu>("TutorialMenu", false);
             var root = menu.gameObject;

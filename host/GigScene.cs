@@ -20,7 +20,7 @@ namespace Host
     public static class GigScene
     {
         static readonly Constants.RecordAndDancerColors[] Colors =
-            { Constants.RecordAndDancerColors.Blue, Constants.RecordAndDancerColors.Yellow, Constants.RecordAndDancerColors.Pink, Constants.RecordAndDancerColors.Cyan };
+            (Constants.RecordAndDancerColors[])System.Enum.GetValues(typeof(Constants.RecordAndDancerColors));
 
         public static void Build(Content content, Constants.Scenes scene)
         {
@@ -30,8 +30,7 @@ namespace Host
             new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" }.transform.position = new Vector3(0, 8, -10);
             new GameObject("EventSystem", typeof(EventSystem));
             new GameObject("MenuManager", typeof(Canvas), typeof(MenuManager)).GetComponent<MenuManager>().MenuPrefabs =
-                new[] { GigUiMenuPrefab(), PauseMenuPrefab(), EndingMenuPrefab(content), TutorialMenuPrefab() }
-                    .Select(prefab => prefab.GetComponent<Menu>()).ToList();
+                new List<Menu> { GigUiMenuPrefab(), PauseMenuPrefab(), EndingMenuPrefab(content), TutorialMenuPrefab() };
 
             Music();
             new GameObject("GigInitials", typeof(GigInitials)).GetComponent<GigInitials>()
@@ -192,9 +191,7 @@ namespace Host
 
             var dancer = Engine.CreatePrefab("Dancer");
             dancer.AddComponent<MeshRenderer>().sharedMaterial = content.BlankMaterial;
-            var agent = dancer.AddComponent<NavMeshAgent>();
-            agent.stoppingDistance = 0.1f;
-            agent.enabled = false;
+            dancer.AddComponent<NavMeshAgent>().enabled = false;
             var meter = dancer.Child("DanceOMeter", typeof(Canvas), typeof(CameraFacingBillboardScript));
             meter.transform.localPosition = new Vector3(0, 2.2f, 0);
             var slider = meter.Child<Slider>("DanceOMeterSlider");
@@ -233,8 +230,8 @@ namespace Host
                 .Set("_upPromptText", up.GetComponent<Text>()).Set("_upPromptAnimator", up.GetComponent<Animator>())
                 .Set("_middlePromptText", middle.GetComponent<Text>()).Set("_middlePromptAnimator", middle.GetComponent<Animator>())
                 .Set("_scoreMultiplierText", hud.Child<Text>("ScoreMultiplier")).Set("_scoringRedShake", shake);
-            hud.Child("GigSmileys", typeof(GigSmileysHandler)).GetComponent<GigSmileysHandler>()
-                .Set("_smileysHandler", Smileys(content, hud.Child("Smileys"), 3));
+            var smileys = hud.Child<GigSmileysHandler>("GigSmileys");
+            smileys.Set("_smileysHandler", Smileys(content, smileys.gameObject.Child("Smileys"), 3));
 
             var bars = hud.Child("DancingBars", typeof(DancingBarHandler));
             bars.GetComponent<DancingBarHandler>().Set("_dancingBars", Colors.Select(color =>
@@ -292,16 +289,16 @@ namespace Host
             return button;
         }
 
-        static GameObject GigUiMenuPrefab()
+        static Menu GigUiMenuPrefab()
         {
-            var menu = Engine.CreatePrefab("GigUiMenu");
-            Button(menu, "PauseButton", menu.AddComponent<GigUiMenu>().PauseClicked);
+            var menu = Engine.CreatePrefab("GigUiMenu").AddComponent<GigUiMenu>();
+            Button(menu.gameObject, "PauseButton", menu.PauseClicked);
             // Made when the menu manager opens this menu at its Start, after EventManager's Start made the event table.
-            menu.Child("BeatPulser", typeof(Image), typeof(Animator), typeof(BeatPulserScript));
+            menu.gameObject.Child("BeatPulser", typeof(Image), typeof(Animator), typeof(BeatPulserScript));
             return menu;
         }
 
-        static GameObject PauseMenuPrefab()
+        static Menu PauseMenuPrefab()
         {
             var prefab = Engine.CreatePrefab("GigPauseMenu");
             var menu = prefab.AddComponent<GigPauseMenu>();
@@ -312,11 +309,10 @@ namespace Host
             Button(dialog, "QuitYesButton", menu.DialogYesButtonClicked);
             Button(dialog, "QuitNoButton", menu.DialogNoButtonClicked);
             dialog.SetActive(false);
-            menu.Set("_confirmationDialog", dialog).Set("_conseText", dialog.Child<Text>("Consequences"));
-            return prefab;
+            return menu.Set("_confirmationDialog", dialog).Set("_conseText", dialog.Child<Text>("Consequences"));
         }
 
-        static GameObject EndingMenuPrefab(Content content)
+        static Menu EndingMenuPrefab(Content content)
         {
             var prefab = Engine.CreatePrefab("GigEndingMenu");
             var group = prefab.AddComponent<CanvasGroup>();
@@ -344,30 +340,29 @@ namespace Host
             smileys.SetActive(false);
             bubble.SetActive(false);
             Button(prefab, "EndContinueButton", menu.ContinueClicked);
-            return prefab;
+            return menu;
         }
 
-        /// <summary>The tutorial overlay (it keeps the gig UI beneath it visible): manager and player bubbles, the
-        /// name prompt, and the full-screen "next" button that its steps show.</summary>
-        static GameObject TutorialMenuPrefab()
+        /// <summary>The tutorial overlay (the gig UI beneath stays visible), named as the city's: manager and player
+        /// bubbles, the name prompt and the "next" button that its steps show.</summary>
+        static Menu TutorialMenuPrefab()
         {
-            var prefab = Engine.CreatePrefab("TutorialMenu");
-            var menu = prefab.AddComponent<TutorialMenu>();
+            var menu = Engine.CreatePrefab("TutorialMenu").AddComponent<TutorialMenu>();
             menu.DisableMenusUnderneath = false;
-            var blocker = prefab.Child("ClickBlocker", typeof(Image));
-            var manager = prefab.Child("Manager", typeof(Image));
+            var root = menu.gameObject;
+            var blocker = root.Child("ClickBlocker", typeof(Image));
+            var manager = root.Child("Manager", typeof(Image));
             var managerBubble = manager.Child("ManagerBubble", typeof(Image));
-            var playerBubble = manager.Child("PlayerBubble", typeof(Image));
-            var namePrompt = prefab.Child("NamePrompt", typeof(Image));
-            var next = Button(prefab, "TutorialNextButton", menu.FrameClicked).gameObject;
+            var playerBubble = root.Child("PlayerBubble", typeof(Image));
+            var namePrompt = root.Child("NamePrompt", typeof(Image));
+            var next = Button(root, "NextButton", menu.FrameClicked).gameObject;
             menu.Set("_managerParent", manager).Set("_managerBubbleParent", managerBubble).Set("_managerBubbleText", managerBubble.Child<Text>("ManagerText"))
                 .Set("_playerBubbleParent", playerBubble).Set("_playerBubbleText", playerBubble.Child<Text>("PlayerText"))
                 .Set("_namePromptParent", namePrompt).Set("_nameInputField", namePrompt.Child<InputField>("NameInput"))
-                .Set("_confirmButton", Button(namePrompt, "NameConfirmButton", menu.ConfirmClicked))
-                .Set("_clickBlocker", blocker).Set("_clickButton", next)
-                .Set("_stepWaitTimeSeconds", 1f).Set("_waitForClick", 1f).Set("_cashFromTutorial", 500);
+                .Set("_confirmButton", Button(namePrompt, "ConfirmButton", menu.ConfirmClicked)).Set("_clickBlocker", blocker).Set("_clickButton", next)
+                .Set("_stepWaitTimeSeconds", 1f).Set("_waitForClick", 1f).Set("_cashFromTutorial", 1000).Set("_objectsFlashingTimeSeconds", 3f);
             foreach (var hidden in new[] { blocker, manager, managerBubble, playerBubble, namePrompt, next }) hidden.SetActive(false);
-            return prefab;
+            return menu;
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -25,6 +26,13 @@ namespace Tests
         protected void Restart()
         {
             Game.Setup(SaveDir, 1);
+            Game.Boot();
+        }
+
+        /// <summary>Boots a player whose saved progress has every tutorial stage done.</summary>
+        protected void BootWithTutorialDone()
+        {
+            ES3.Save("Tutorial", Enum.GetValues<Constants.TutorialStages>().Select(s => (int)s).ToList());
             Game.Boot();
         }
 
