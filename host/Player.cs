@@ -1,10 +1,11 @@
-// Takes typed lines (tap, drag, type, key, wait, show) and prints what the screen shows as it changes:
+// Takes typed lines (tap, drag, type, key, hold, wait, show) and prints what the screen shows as it changes:
 // the texts of active objects and the names that can be tapped.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using Facebook.Unity.Example;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -27,8 +28,9 @@ namespace Host
             var ok = true;
             switch (words[0].ToLowerInvariant())
             {
-                case "tap" when words.Length == 2:
-                    ok = With(words[1], Engine.Tap);
+                case "tap" when words.Length >= 2:
+                    var name = string.Join(" ", words.Skip(1));
+                    ok = With(name, Engine.Tap) || PressMenuButton(name);
                     break;
                 case "drag" when words.Length == 3:
                     var onto = Find(words[2]);
@@ -41,6 +43,12 @@ namespace Host
                     Input.PressKey(key);
                     Engine.Step();
                     break;
+                case "hold" when words.Length == 3 && Enum.TryParse(words[1], true, out KeyCode held) &&
+                                 float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out var heldFor):
+                    Input.HoldKey(held, true);
+                    Engine.RunSeconds(heldFor);
+                    Input.HoldKey(held, false);
+                    break;
                 case "wait" when words.Length == 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var seconds):
                     Engine.RunSeconds(seconds);
                     break;
@@ -48,7 +56,7 @@ namespace Host
                     _lastScreen = new List<string>();
                     break;
                 default:
-                    _output.WriteLine($"? '{line}': use tap NAME, drag NAME NAME, type NAME TEXT, key KEY, wait SECONDS or show");
+                    _output.WriteLine($"? '{line}': use tap NAME, drag NAME NAME, type NAME TEXT, key KEY, hold KEY SECONDS, wait SECONDS or show");
                     return false;
             }
             if (!ok) _output.WriteLine($"? nothing named in '{line}' can be acted on");
@@ -61,6 +69,15 @@ namespace Host
             var go = Find(name);
             if (go == null) return false;
             act(go);
+            return true;
+        }
+
+        /// <summary>Presses a button that a live Facebook example menu draws with that label, for one frame.</summary>
+        static bool PressMenuButton(string label)
+        {
+            if (!UnityEngine.Object.FindObjectsOfType<MenuBase>().Any(m => m.Buttons.Contains(label))) return false;
+            MenuBase.Press(label);
+            Engine.Step();
             return true;
         }
 
@@ -85,7 +102,7 @@ namespace Host
         }
 
         static bool Tappable(GameObject go) =>
-            go.GetComponents<MonoBehaviour>().Any(c => c.isActiveAndEnabled &&
+            Engine.Hit(go) && go.GetComponents<MonoBehaviour>().Any(c => c.isActiveAndEnabled &&
                 (c is Button b ? b.interactable : c is IPointerClickHandler || PointerMessages.Any(m => Engine.HasMessage(c, m))));
 
         /// <summary>What the screen shows: each text, then the names that can be tapped.</summary>
@@ -101,6 +118,11 @@ namespace Host
                 var name = Plain(go.name);
                 counts[name] = counts.TryGetValue(name, out var c) ? c + 1 : 1;
                 if (Tappable(go)) tappable.Add(counts[name] == 1 ? name : $"{name}#{counts[name]}");
+            }
+            foreach (var menu in UnityEngine.Object.FindObjectsOfType<MenuBase>())
+            {
+                lines.Add($"  {menu.name} status: {menu.Status}" + (menu.LastResponse == "" ? "" : $", response: {menu.LastResponse}"));
+                tappable.AddRange(menu.Buttons);
             }
             lines.Add("  tap: " + string.Join(", ", tappable));
             return lines;

@@ -13,6 +13,7 @@ namespace Host
             var save = Environment.GetEnvironmentVariable("DJGAME_SAVE_DIR") ?? Application.persistentDataPath;
             var seed = 0;
             var gig = -1;
+            string example = null;
             for (var i = 0; i + 1 < args.Length; i += 2)
             {
                 switch (args[i])
@@ -20,10 +21,12 @@ namespace Host
                     case "--save": save = args[i + 1]; break;
                     case "--seed": seed = int.Parse(args[i + 1]); break;
                     case "--gig": gig = int.Parse(args[i + 1]); break;
+                    case "--example": example = args[i + 1]; break;
                 }
             }
             Game.Setup(save, seed);
-            if (gig >= 0) Game.BootGig((Constants.Scenes)gig);
+            if (example != null) Examples.Boot(example);
+            else if (gig >= 0) Game.BootGig((Constants.Scenes)gig);
             else Game.Boot();
             var player = new Player(Console.Out);
             player.Show();

@@ -6,6 +6,7 @@ namespace UnityEngine.AI
     {
         Vector3 _destination;
         bool _hasPath;
+        bool _arrived;
         Vector3 _velocity;
 
         public float speed { get; set; } = 3.5f;
@@ -24,12 +25,14 @@ namespace UnityEngine.AI
 
         public Vector3 velocity => _velocity;
 
-        public float remainingDistance => _hasPath ? Vector3.Distance(transform.position, _destination) : 0f;
+        public float remainingDistance =>
+            !_hasPath ? 0f : _arrived ? stoppingDistance : Vector3.Distance(transform.position, _destination);
 
         public bool SetDestination(Vector3 target)
         {
             _destination = target;
             _hasPath = true;
+            _arrived = false;
             return true;
         }
 
@@ -41,7 +44,8 @@ namespace UnityEngine.AI
             var position = transform.position;
             var direction = (_destination - position).normalized;
             var step = Mathf.Min(speed * Time.deltaTime, left);
-            transform.position = position + direction * step;
+            _arrived = step >= left;
+            transform.position = _arrived ? _destination - direction * stoppingDistance : position + direction * step;
             _velocity = direction * (step / Time.deltaTime);
             var flat = new Vector3(direction.x, 0f, direction.z);
             if (flat.sqrMagnitude > 0f) transform.rotation = Quaternion.LookRotation(flat);

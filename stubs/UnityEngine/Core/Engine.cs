@@ -476,6 +476,13 @@ namespace UnityEngine
 
         static Vector3 ScreenPoint(GameObject go) => Camera.main != null ? Camera.main.WorldToScreenPoint(go.transform.position) : go.transform.position;
 
+        /// <summary>Whether the pointer hits the object: one whose 2D colliders are all disabled lets it through.</summary>
+        public static bool Hit(GameObject go)
+        {
+            var colliders = go.GetComponents<Collider2D>();
+            return colliders.Length == 0 || colliders.Any(c => c.enabled);
+        }
+
         static void Hover(GameObject go)
         {
             if (_hovered == go) return;
@@ -512,6 +519,11 @@ namespace UnityEngine
         /// <summary>Presses and releases the pointer on an object: mouse messages and pointer events, two frames.</summary>
         public static void Tap(GameObject go)
         {
+            if (!Hit(go))
+            {
+                Step(2);
+                return;
+            }
             Input.mousePosition = ScreenPoint(go);
             Hover(go);
             Press(go);
@@ -523,6 +535,11 @@ namespace UnityEngine
         /// <summary>Presses on one object, moves the pointer onto another over a few frames and releases it there.</summary>
         public static void Drag(GameObject from, GameObject onto)
         {
+            if (!Hit(from))
+            {
+                Step(8);
+                return;
+            }
             var start = ScreenPoint(from);
             var end = ScreenPoint(onto);
             Input.mousePosition = start;
