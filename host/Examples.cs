@@ -78,7 +78,8 @@ namespace Host
             var input = canvas.Child<InputField>("AwesomenessInput");
             input.text = "1";
             AddButton(canvas, "ShowButton", () => AwesomeMenu.Show(float.Parse(input.text, CultureInfo.InvariantCulture)));
-            Watch(canvas, "Background", () => AwesomeMenu.Instance ? ((Color32)AwesomeMenu.Instance.Background.color).ToString() : "");
+            Watch(canvas, "Background", () => MenuManager.Instance.MenuStack.Contains(AwesomeMenu.Instance)
+                ? ((Color32)AwesomeMenu.Instance.Background.color).ToString() : "");
         }
 
         static void CooldownScene()
