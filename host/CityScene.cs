@@ -22,6 +22,7 @@ namespace Host
             Services.Build(content);
             _blank = content.BlankSprite;
             new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
+            new GameObject("ForceFPS", typeof(ForceFPS));
             new GameObject("EventSystem", typeof(EventSystem));
             var manager = new GameObject("Canvas", typeof(Canvas)).AddComponent<MenuManager>();
             manager.MenuPrefabs.AddRange(new Menu[]
@@ -41,12 +42,14 @@ namespace Host
             Tap(map, "StoreButton", menu.RecordStoreClicked);
             Tap(map, "HomeButton", menu.HomeClicked);
             Tap(map, "ManagerButton", menu.ManagerHouseClicker);
+            root.Child("VersionText", typeof(Text), typeof(VersionCheckerScript));
             var clubs = new List<UiClubHandler> { Club(map, "Club1", menu.SmallClubClicked), Club(map, "Club2", menu.ClubClicked) };
             var package = Tap(map, "PromoPackageButton", menu.OnClickPromoPackage);
             menu._adCar = AdVehicle(map, "AdCar", Constants.AdRewards.Cash);
             menu._adCar.SetActive(false);
             menu._adDrone = AdVehicle(map, "AdDrone", Constants.AdRewards.Gems);
             menu._adDroneAnimator = menu._adDrone.GetComponent<Animator>();
+            menu._adDrone.AddComponent<DroneFlight>();
             foreach (var (name, field) in new[] { ("NameText", "DjName"), ("FameText", "Fame"), ("CashText", "Cash"), ("GemsText", "Gems") })
             {
                 Counter(root, name, field);
@@ -141,7 +144,7 @@ namespace Host
             var tabs = Scroller<ScrollRect>(root, "StoreTabs");
             var snap = tabs.gameObject.AddComponent<ScrollSnap>();
             tabs.onValueChanged.AddListener(menu.PageScrolled);
-            var pages = new[] { "RecordsPage", "GemsPage", "BundlesPage" }.Select(n => tabs.content.gameObject.Child(n)).ToArray();
+            var pages = new[] { "RecordsPage", "GemsPage", "BundlesPage" }.Select(n => tabs.content.gameObject.Child(n, typeof(LayoutElement), typeof(ElementScreenSizerScript))).ToArray();
             var navi = root.Child<NaviBarHandler>("NaviBar");
             var tabButtons = new[] { Tap(navi.gameObject, "RecordsTab", snap.ShowPage0), Tap(navi.gameObject, "GemsTab", snap.ShowPage1), Tap(navi.gameObject, "BundlesTab", snap.ShowPage2) };
             navi.Set("_pageButtonImages", tabButtons.Select(b => b.image).ToArray());
@@ -289,11 +292,11 @@ namespace Host
 
         static PromoPackageMenu PromoPackageMenuPrefab(Content content)
         {
-            var menu = MenuPrefab<PromoPackageMenu>("PromoPackageMenu", false);
+            // Hides the map, whose OnEnable checks the delivery time again once the package is closed.
+            var menu = MenuPrefab<PromoPackageMenu>("PromoPackageMenu", true);
             var root = menu.gameObject;
-            // In Unity the opening animation sets this flag; with no animation the package can be closed at once.
             var closable = root.AddComponent<SimpleBoolScript>();
-            closable.Enabled = true;
+            root.AddComponent<PackageOpening>();
             Tap(root, "PromoCloseButton", menu.OnClickCloseButton);
             return menu.Set("_promoPackageValues", content.PromoPackage).Set("_cashAmountText", Label(root, "PromoCash"))
                 .Set("_gemsAmountText", Label(root, "PromoGems")).Set("_simpleBoolScript", closable)

@@ -137,7 +137,8 @@ namespace Host
             record.RecordLabelMaterial = new Material(BlankMaterial) { name = record.name + "Label", color = SupportClass.ResolveColor(color) };
             record.VinylMaterial = BlankMaterial;
             record.RecordSprite = BlankSprite;
-            record.TemptationHit = (type == RecordType.Club ? 20 : type == RecordType.Crossover ? 30 : 40) + 5 * (int)rarity;
+            // Above the clubbers' resistance (30-69), so a record pulls every clubber of its colour it reaches.
+            record.TemptationHit = (type == RecordType.Club ? 70 : type == RecordType.Crossover ? 75 : 80) + 5 * (int)rarity;
             record.Song = new List<Koreography> { Part(record.name + "Intro"), Part(record.name + "Main"), Part(record.name + "Outro") };
             Records.Add(record);
         }
@@ -165,9 +166,10 @@ namespace Host
         {
             var all = new[] { Colors.Blue, Colors.Yellow, Colors.Pink, Colors.Cyan };
             TutorialGig = Gig("Tutorial Night", 1, 0, 0, 120, 0, 0, new[] { 0, 100, 250, 400 }, new[] { 0, 5, 10, 15 }, new[] { 0, 50, 100, 150 }, 0, all, 2);
-            Gigs.Add(Gig("Open Mic Monday", 1, 1, 1, 120, 0, 0, new[] { 0, 300, 700, 1200 }, new[] { -2, 5, 10, 20 }, new[] { -20, 100, 150, 200 }, 2, new[] { Colors.Blue, Colors.Yellow }, 3));
-            Gigs.Add(Gig("Thirsty Thursday", 1, 2, 2, 150, 0, 2, new[] { 0, 400, 900, 1600 }, new[] { -3, 6, 12, 24 }, new[] { -30, 120, 180, 260 }, 2, new[] { Colors.Blue, Colors.Pink }, 4));
-            Gigs.Add(Gig("Friday Fever", 1, 3, 3, 180, 3, 0, new[] { 0, 600, 1300, 2200 }, new[] { -4, 8, 16, 30 }, new[] { -40, 150, 230, 330 }, 3, all, 3));
+            // The first club costs no fame (it needs none): a quit or a 0-smiley gig there must not lock the player out.
+            Gigs.Add(Gig("Open Mic Monday", 1, 1, 1, 120, 0, 0, new[] { 0, 300, 700, 1200 }, new[] { 0, 5, 10, 20 }, new[] { -20, 100, 150, 200 }, 2, new[] { Colors.Blue, Colors.Yellow }, 3));
+            Gigs.Add(Gig("Thirsty Thursday", 1, 2, 2, 150, 0, 2, new[] { 0, 400, 900, 1600 }, new[] { 0, 6, 12, 24 }, new[] { -30, 120, 180, 260 }, 2, new[] { Colors.Blue, Colors.Pink }, 4));
+            Gigs.Add(Gig("Friday Fever", 1, 3, 3, 180, 3, 0, new[] { 0, 600, 1300, 2200 }, new[] { 0, 8, 16, 30 }, new[] { -40, 150, 230, 330 }, 3, all, 3));
             Gigs.Add(Gig("Warehouse Warm-up", 2, 1, 4, 180, 0, 0, new[] { 0, 1500, 3000, 5000 }, new[] { -5, 10, 20, 40 }, new[] { -50, 250, 380, 500 }, 3, new[] { Colors.Yellow, Colors.Cyan }, 5));
             Gigs.Add(Gig("Neon Nights", 2, 2, 5, 210, 3, 4, new[] { 0, 2000, 4000, 6500 }, new[] { -6, 12, 25, 50 }, new[] { -60, 300, 450, 600 }, 4, all, 4));
             Gigs.Add(Gig("Sunrise Session", 2, 3, 6, 240, 6, 8, new[] { 0, 2800, 5500, 9000 }, new[] { -8, 15, 30, 60 }, new[] { -80, 380, 560, 750 }, 4, all, 5));

@@ -142,7 +142,9 @@ namespace Host
             var record = Engine.CreatePrefab("Record");
             record.AddComponent<MeshRenderer>().sharedMaterial = content.BlankMaterial;
             var controller = record.AddComponent<RecordController>();
-            record.Child("Vinyl", typeof(MeshRenderer), typeof(VinylHandler)).GetComponent<MeshRenderer>().sharedMaterial = content.BlankMaterial;
+            var vinyl = record.Child("Vinyl", typeof(MeshRenderer), typeof(VinylHandler));
+            vinyl.GetComponent<MeshRenderer>().sharedMaterial = content.BlankMaterial;
+            vinyl.GetComponent<Collider2D>().enabled = false; // on when its bag opens and the vinyl slides out
             var info = record.Child("Info");
             var canvas = info.Child("InfoCanvas", typeof(Canvas));
             var level = canvas.Child("Level", typeof(Text), typeof(NicerOutline), typeof(BestFitOutline));

@@ -36,6 +36,8 @@ namespace Host
                 Console.WriteLine("> " + line);
                 player.Do(line);
             }
+            // The player leaves the app: the device reports a pause, on which the game saves its progress.
+            Engine.ApplicationPause(true);
             return 0;
         }
     }

@@ -147,6 +147,9 @@ public class TapToTempoHandler : Singleton<TapToTempoHandler> {
     }
 
     public void PromptForTapToTempoComing() {
+        _promptTtt = true;
+        Singleton<GigUiHandler>.Instance.SetUpPromptText(_tapToTempoPrepareString);
+        StartCoroutine(PromptTimeOut());
     }
 
     private IEnumerator PromptTimeOut() {

@@ -537,6 +537,7 @@ public class TutorialMenu : Menu<TutorialMenu>
 
     private void BackFromStoreFrameClick()
     {
+        DisableClickButton();
         AnalyticsHandler.Instance.TutorialEvent(_currentStage, 1);
         GameDataHandler.Instance.SetTutorialStegeCompleted(Constants.TutorialStages.BackFromStore);
         StartTutorialStage(Constants.TutorialStages.Ad);

@@ -635,6 +635,7 @@ namespace UnityEngine
             {
                 var clone = (Component)Activator.CreateInstance(c.GetType(), true);
                 clone.Attach(copy);
+                if (c is Behaviour behaviour) ((Behaviour)clone).enabled = behaviour.enabled; // kept, as Instantiate keeps it
                 copy.Components.Add(clone);
                 _components.Add(clone);
                 map[c] = clone;
