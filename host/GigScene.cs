@@ -304,6 +304,7 @@ namespace Host
         {
             var prefab = Engine.CreatePrefab("GigPauseMenu");
             var menu = prefab.AddComponent<GigPauseMenu>();
+            menu.DisableMenusUnderneath = false;
             prefab.Child<Text>("PauseTitle").text = "Paused";
             Button(prefab, "ContinueButton", menu.ContinueButtonClicked);
             Button(prefab, "QuitButton", menu.QuitGigButtonClicked);

@@ -52,7 +52,8 @@ public class CollectionItemScript : MonoBehaviour
         _rarityText.color = finalColor;
         _levelText.text = "LvL " + _record.UpgradeData.Level;
         int ownedAmount = _record.UpgradeData.OwnedCopies;
-        int maxAmount = Singleton<UpgradeHandler>.Instance.RequiredCopiesToUp[_record.UpgradeData.Level];
+        var requiredCopies = Singleton<UpgradeHandler>.Instance.RequiredCopiesToUp;
+        int maxAmount = requiredCopies[Mathf.Min(_record.UpgradeData.Level, requiredCopies.Length - 1)];
         _fillmentText.text = ownedAmount + "/" + maxAmount;
 
         _fillmentSlider.maxValue = maxAmount;

@@ -135,7 +135,10 @@ public class GameDataHandler : Singleton<GameDataHandler>
         _playerData.Cash += cash;
 
         if (gigData == null)
+        {
+            SaveData();
             return;
+        }
 
         if (_gigDatas != null)
         {

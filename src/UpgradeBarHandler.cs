@@ -21,7 +21,8 @@ public class UpgradeBarHandler : MonoBehaviour
     {
         var upgradeData = Singleton<UpgradeHandler>.Instance.GetUpgradeableRecord(_record).UpgradeData;
         int ownedAmount = upgradeData.OwnedCopies;
-        int maxAmount = Singleton<UpgradeHandler>.Instance.RequiredCopiesToUp[upgradeData.Level];
+        var requiredCopies = Singleton<UpgradeHandler>.Instance.RequiredCopiesToUp;
+        int maxAmount = requiredCopies[Mathf.Min(upgradeData.Level, requiredCopies.Length - 1)];
         _fillmentText.text = ownedAmount + "/" + maxAmount;
 
         _fillmentSlider.maxValue = maxAmount;

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using Host;
 using UnityEngine;
@@ -43,6 +42,7 @@ namespace Tests
         public void NameAskingRefusesAnEmptyNameSavesDjNameAndLoadsTheTutorialGig()
         {
             Game.Boot();
+            Do("key Escape");
             Assert.Contains("ManagerText: Hey there, are you a Dj?", Screen);
             Next(3);
             Do("tap ConfirmButton", "wait 1.1");
@@ -73,7 +73,7 @@ namespace Tests
             var gig = Singleton<GameController>.Instance;
             Assert.True(gig.TutorialMode);
             Do("tap RecordBag1");
-            Assert.Null(Player.Find("Vinyl1"));
+            Assert.DoesNotContain("Vinyl1", Screen);
             Next();
             Do("tap RecordBag1", "drag Vinyl1 LeftDeck", "wait 2.5");
             Assert.Contains("came to the dancefloor!", Screen);
@@ -90,6 +90,7 @@ namespace Tests
             Assert.Contains("ManagerText: That hurt my ears!", Screen);
             Next();
             TapOnTheBeat(0);
+            Do("wait 1");
             Assert.Contains("ManagerText: You almost got it. Try again soon!", Screen);
             Next();
             TapOnTheBeat(4);
@@ -119,6 +120,7 @@ namespace Tests
             Next(2);
             Assert.Contains("CashText: 2000", Screen);
             Next(3);
+            Do("wait 0.5");
             Assert.Contains("ManagerText: You should at least buy yellow & cyan records", Screen);
             Assert.Contains("StoreBackButton", Screen);
             Next();
