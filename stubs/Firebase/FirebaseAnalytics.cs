@@ -10,7 +10,6 @@ namespace Firebase.Analytics
     {
         public Parameter(string name, string value) : this(name, (object)value) { }
         public Parameter(string name, long value) : this(name, (object)value) { }
-        public Parameter(string name, double value) : this(name, (object)value) { }
 
         private Parameter(string name, object value)
         {
@@ -40,8 +39,6 @@ namespace Firebase.Analytics
         public static void LogEvent(string name, string parameterName, string parameterValue) =>
             LogEvent(name, new Parameter(parameterName, parameterValue));
         public static void LogEvent(string name, string parameterName, long parameterValue) =>
-            LogEvent(name, new Parameter(parameterName, parameterValue));
-        public static void LogEvent(string name, string parameterName, double parameterValue) =>
             LogEvent(name, new Parameter(parameterName, parameterValue));
 
         public static void LogEvent(string name, params Parameter[] parameters)

@@ -9,16 +9,11 @@ namespace UnityEngine.Purchasing
 {
     public enum ProductType
     {
-        Consumable,
-        NonConsumable,
-        Subscription
+        Consumable
     }
 
     public enum InitializationFailureReason
     {
-        PurchasingUnavailable,
-        NoProductsAvailable,
-        AppNotKnown
     }
 
     public enum PurchaseFailureReason
@@ -28,8 +23,7 @@ namespace UnityEngine.Purchasing
 
     public enum PurchaseProcessingResult
     {
-        Complete,
-        Pending
+        Complete
     }
 
     public interface IExtensionProvider
@@ -40,7 +34,6 @@ namespace UnityEngine.Purchasing
     {
         ProductCollection products { get; }
         void InitiatePurchase(Product product);
-        void InitiatePurchase(string productId);
     }
 
     public interface IStoreListener
@@ -84,8 +77,6 @@ namespace UnityEngine.Purchasing
 
         /// <summary>With no store there is no real price; every product shows the same test price.</summary>
         public ProductMetadata metadata { get; } = new ProductMetadata("$0.99");
-
-        public bool availableToPurchase => true;
     }
 
     public class ProductCollection
@@ -172,11 +163,6 @@ namespace UnityEngine.Purchasing
             }
 
             public ProductCollection products { get; }
-
-            public void InitiatePurchase(string productId)
-            {
-                InitiatePurchase(products.WithID(productId));
-            }
 
             public void InitiatePurchase(Product product)
             {

@@ -12,14 +12,12 @@ namespace UnityEngine.Analytics
 
     public enum AdvertisingNetwork
     {
-        UnityAds,
         Other
     }
 
     public enum AcquisitionType
     {
-        Soft,
-        Premium
+        Soft
     }
 
     public static class AnalyticsEvent

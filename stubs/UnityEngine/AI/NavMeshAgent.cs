@@ -13,12 +13,6 @@ namespace UnityEngine.AI
 
         public float stoppingDistance { get; set; }
 
-        public Vector3 destination
-        {
-            get => _hasPath ? _destination : transform.position;
-            set => SetDestination(value);
-        }
-
         public bool pathPending => false;
 
         public bool hasPath => _hasPath;

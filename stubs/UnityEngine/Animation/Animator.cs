@@ -1,6 +1,5 @@
 // Stand-in for Unity's Animator: no controller asset runs; it remembers its bool and trigger parameters and the
-// state last played, whose normalized time advances with scaled time over a state length (1 s unless the
-// host sets StateLength).
+// state last played, whose info reports a state length (1 s unless the host sets StateLength).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -12,9 +11,6 @@ namespace UnityEngine
         Dictionary<string, bool> _bools = new Dictionary<string, bool>();
         int _shortNameHash;
         int _fullPathHash;
-        float _normalizedTime;
-
-        public float speed { get; set; } = 1f;
 
         public bool keepAnimatorControllerStateOnDisable { get; set; }
 
@@ -65,26 +61,18 @@ namespace UnityEngine
                     _fullPathHash = dot < 0 ? StringToHash("Base Layer." + name) : stateNameHash;
                 }
             }
-            if (!float.IsNegativeInfinity(normalizedTime)) _normalizedTime = normalizedTime;
-            else if (!same) _normalizedTime = 0f;
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) =>
-            new AnimatorStateInfo(_shortNameHash, _fullPathHash, _normalizedTime, StateLength);
-
-        void Update()
-        {
-            _normalizedTime += Time.deltaTime * speed / StateLength;
-        }
+            new AnimatorStateInfo(_shortNameHash, _fullPathHash, StateLength);
     }
 
     public struct AnimatorStateInfo
     {
-        internal AnimatorStateInfo(int shortNameHash, int fullPathHash, float normalizedTime, float length)
+        internal AnimatorStateInfo(int shortNameHash, int fullPathHash, float length)
         {
             this.shortNameHash = shortNameHash;
             this.fullPathHash = fullPathHash;
-            this.normalizedTime = normalizedTime;
             this.length = length;
         }
 
@@ -92,14 +80,6 @@ namespace UnityEngine
 
         public int fullPathHash { get; }
 
-        public float normalizedTime { get; }
-
         public float length { get; }
-
-        public bool IsName(string name)
-        {
-            var hash = Animator.StringToHash(name);
-            return hash == shortNameHash || hash == fullPathHash;
-        }
     }
 }

@@ -43,8 +43,6 @@ namespace UnityEngine
 
         public AudioMixerGroup outputAudioMixerGroup { get; set; }
 
-        public float volume { get; set; } = 1f;
-
         public float pitch { get; set; } = 1f;
 
         public bool loop { get; set; }
@@ -55,12 +53,6 @@ namespace UnityEngine
         {
             get => (int)_position;
             set => _position = _clip == null ? 0 : Mathf.Clamp(value, 0, _clip.samples);
-        }
-
-        public float time
-        {
-            get => _clip == null ? 0f : (float)(_position / _clip.frequency);
-            set => _position = _clip == null ? 0 : Mathf.Clamp(value * _clip.frequency, 0f, _clip.samples);
         }
 
         /// <summary>Plays from the position set while stopped, or from the start when already playing.</summary>

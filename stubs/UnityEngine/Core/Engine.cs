@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -97,7 +96,7 @@ namespace UnityEngine
         {
             foreach (RequireComponent require in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (var required in new[] { require.m_Type0, require.m_Type1, require.m_Type2 })
+                foreach (var required in new[] { require.m_Type0 })
                 {
                     if (required != null && !typeof(Transform).IsAssignableFrom(required) && go.GetComponent(required) == null)
                     {
@@ -271,7 +270,6 @@ namespace UnityEngine
             var (name, build) = _scenes[index];
             foreach (var go in LiveGameObjects().Where(g => g.transform.parent == null && !g._keepOnLoad).ToList()) DestroyNow(go);
             ActiveSceneIndex = index;
-            Time.LevelLoaded();
             Build(build);
         }
 
@@ -368,7 +366,7 @@ namespace UnityEngine
 
         #region Coroutines
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, bool isInvoke = false)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) throw new NullReferenceException("routine is null");
             if (!owner.gameObject.activeInHierarchy)
@@ -376,7 +374,7 @@ namespace UnityEngine
                 Debug.LogError($"Coroutine couldn't be started because the the game object '{owner.name}' is inactive!");
                 return null;
             }
-            var co = new Coroutine { Owner = owner, Root = routine, IsInvoke = isInvoke };
+            var co = new Coroutine { Owner = owner, Root = routine };
             co.Stack.Push(routine);
             _coroutines.Add(co);
             Advance(co);
@@ -455,19 +453,9 @@ namespace UnityEngine
             }
         }
 
-        internal static void StopCoroutines(Component owner, bool invokesOnly = false)
+        internal static void StopCoroutines(Component owner)
         {
-            foreach (var co in _coroutines.Where(c => ReferenceEquals(c.Owner, owner) && (!invokesOnly || c.IsInvoke)).ToList()) Finish(co);
-        }
-
-        internal static IEnumerator InvokeLater(MonoBehaviour owner, string methodName, float delay, float repeatRate)
-        {
-            yield return new WaitForSeconds(delay);
-            do
-            {
-                Send(owner, methodName, null);
-                if (repeatRate >= 0f) yield return new WaitForSeconds(repeatRate);
-            } while (repeatRate >= 0f);
+            foreach (var co in _coroutines.Where(c => ReferenceEquals(c.Owner, owner)).ToList()) Finish(co);
         }
 
         #endregion
@@ -492,7 +480,7 @@ namespace UnityEngine
         }
 
         static PointerEventData Pointer(GameObject go) =>
-            new PointerEventData(EventSystem.current) { position = Input.mousePosition, pointerPress = go, clickCount = 1 };
+            new PointerEventData(EventSystem.current);
 
         /// <summary>Sends a handler call to the object, or else to its nearest parent that handles it.</summary>
         static void ExecuteHierarchy<T>(GameObject go, Action<T> call) where T : class, IEventSystemHandler

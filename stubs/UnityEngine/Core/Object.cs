@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -22,8 +21,6 @@ namespace UnityEngine
         }
 
         public HideFlags hideFlags { get; set; }
-
-        public int GetInstanceID() => _instanceId;
 
         static bool IsAlive(Object o) => !ReferenceEquals(o, null) && !o._destroyed;
 
@@ -47,37 +44,19 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) => Engine.Destroy(obj, 0f);
 
-        public static void Destroy(Object obj, float t) => Engine.Destroy(obj, t);
-
-        public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
-
         public static void DontDestroyOnLoad(Object target) => Engine.KeepOnLoad(target);
-
-        public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null, null);
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Instantiate(original, parent, false);
 
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object =>
             (T)Engine.Clone(original, parent, null);
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
-            (T)Engine.Clone(original, null, (position, rotation));
-
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
             (T)Engine.Clone(original, parent, (position, rotation));
-
-        public static Object Instantiate(Object original) => Engine.Clone(original, null, null);
-
-        public static Object Instantiate(Object original, Transform parent) => Engine.Clone(original, parent, null);
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) =>
-            Engine.Clone(original, null, (position, rotation));
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
 
         public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
-
-        public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
 
         public static Object[] FindObjectsOfType(Type type) =>
             Engine.LiveGameObjects().Where(g => g.activeInHierarchy)
@@ -88,21 +67,12 @@ namespace UnityEngine
     [Flags]
     public enum HideFlags
     {
-        None = 0,
-        HideInHierarchy = 1,
-        HideInInspector = 2,
-        DontSaveInEditor = 4,
-        NotEditable = 8,
-        DontSaveInBuild = 16,
-        DontUnloadUnusedAsset = 32,
-        DontSave = 52,
-        HideAndDontSave = 61
+        DontSave = 52
     }
 
     public enum SendMessageOptions
     {
-        RequireReceiver,
-        DontRequireReceiver
+        RequireReceiver
     }
 
     public partial class GameObject : Object
@@ -111,15 +81,11 @@ namespace UnityEngine
         internal bool _activeSelf = true;
         internal bool _isAsset;
         internal bool _keepOnLoad;
-        internal int _sceneIndex;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
             _isAsset = Engine.BuildingAsset;
-            _sceneIndex = Engine.ActiveSceneIndex;
             Engine.Register(this);
             transform = new RectTransform();
             transform.Attach(this);
@@ -132,19 +98,13 @@ namespace UnityEngine
 
         public Transform transform { get; private set; }
 
-        public GameObject gameObject => this;
-
         public string tag { get; set; } = "Untagged";
 
         public int layer { get; set; }
 
-        public bool activeSelf => _activeSelf;
-
         public bool activeInHierarchy => !_destroyed && _activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         internal bool IsAsset => transform.root.gameObject._isAsset;
-
-        public Scene scene => new Scene(transform.root.gameObject._sceneIndex);
 
         public bool CompareTag(string t) => tag == t;
 
@@ -163,20 +123,9 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) => Components.FirstOrDefault(c => c && type.IsInstanceOfType(c));
 
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
-
         public T[] GetComponents<T>() => Components.Where(c => c && c is T).Cast<T>().ToArray();
 
-        public Component[] GetComponents(Type type) => Components.Where(c => c && type.IsInstanceOfType(c)).ToArray();
-
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) =>
-            Descendants(includeInactive).SelectMany(g => g.GetComponents(type)).FirstOrDefault();
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
             Descendants(includeInactive).SelectMany(g => g.GetComponents<T>()).ToArray();
@@ -209,22 +158,6 @@ namespace UnityEngine
         {
             foreach (var c in Components.ToList()) Engine.Send(c, methodName, value == null ? null : new[] { value });
         }
-
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (var g in Descendants(false).ToList()) g.SendMessage(methodName, value, options);
-        }
-
-        public static GameObject Find(string name) =>
-            Engine.LiveGameObjects().FirstOrDefault(g => g.activeInHierarchy && g.name == name);
-
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-
-        public static GameObject FindGameObjectWithTag(string tag) =>
-            Engine.LiveGameObjects().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
-
-        public static GameObject[] FindGameObjectsWithTag(string tag) =>
-            Engine.LiveGameObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
     }
 
     public partial class Component : Object
@@ -243,29 +176,13 @@ namespace UnityEngine
             set { if (_gameObject != null) _gameObject.name = value; else base.name = value; }
         }
 
-        public string tag
-        {
-            get => _gameObject.tag;
-            set => _gameObject.tag = value;
-        }
-
-        public bool CompareTag(string t) => _gameObject.CompareTag(t);
-
         public T GetComponent<T>() => _gameObject.GetComponent<T>();
-
-        public Component GetComponent(Type type) => _gameObject.GetComponent(type);
-
-        public bool TryGetComponent<T>(out T component) => _gameObject.TryGetComponent(out component);
-
-        public T[] GetComponents<T>() => _gameObject.GetComponents<T>();
 
         public T GetComponentInChildren<T>(bool includeInactive = false) => _gameObject.GetComponentInChildren<T>(includeInactive);
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => _gameObject.GetComponentsInChildren<T>(includeInactive);
 
         public T GetComponentInParent<T>() => _gameObject.GetComponentInParent<T>();
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => _gameObject.GetComponentsInParent<T>(includeInactive);
 
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) =>
             _gameObject.SendMessage(methodName, value, options);
@@ -291,28 +208,9 @@ namespace UnityEngine
 
     public partial class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout { get; set; } = true;
-
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
 
-        public Coroutine StartCoroutine(string methodName) =>
-            StartCoroutine((IEnumerator)Engine.FindMethod(GetType(), methodName, 0).Invoke(this, null));
-
         public void StopCoroutine(Coroutine routine) => Engine.StopCoroutine(this, routine, null);
-
-        public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutine(this, null, routine);
-
-        public void StopAllCoroutines() => Engine.StopCoroutines(this);
-
-        public void Invoke(string methodName, float time) =>
-            StartCoroutine(Engine.InvokeLater(this, methodName, time, -1f));
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate) =>
-            StartCoroutine(Engine.InvokeLater(this, methodName, time, repeatRate));
-
-        public void CancelInvoke() => Engine.StopCoroutines(this, invokesOnly: true);
-
-        public static void print(object message) => Debug.Log(message);
     }
 
     public partial class ScriptableObject : Object

@@ -15,11 +15,9 @@ namespace UnityEngine
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup => unscaledTime;
-        public static float timeSinceLevelLoad => time - _levelLoadTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
-        static float _levelLoadTime;
 
         internal static void Advance(float step)
         {
@@ -30,11 +28,9 @@ namespace UnityEngine
             time += deltaTime;
         }
 
-        internal static void LevelLoaded() => _levelLoadTime = time;
-
         internal static void Reset()
         {
-            time = deltaTime = unscaledTime = unscaledDeltaTime = _levelLoadTime = 0f;
+            time = deltaTime = unscaledTime = unscaledDeltaTime = 0f;
             timeScale = 1f;
             frameCount = 0;
         }
@@ -51,7 +47,6 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) => _held.Contains(key) || _down.Contains(key);
         public static bool GetKeyDown(KeyCode key) => _down.Contains(key);
         public static bool GetMouseButton(int button) => button == 0 && (_mouseHeld || _mouseDown);
-        public static bool GetMouseButtonDown(int button) => button == 0 && _mouseDown;
         public static bool GetMouseButtonUp(int button) => button == 0 && _mouseUp;
 
         /// <summary>Presses a key for the next frame.</summary>
@@ -93,9 +88,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None, Backspace, Tab, Return, Escape, Space, Delete, UpArrow, DownArrow, RightArrow, LeftArrow,
-        A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9, Mouse0, Mouse1
+        None, Escape, UpArrow, DownArrow
     }
 
     public static class Debug
@@ -104,12 +97,8 @@ namespace UnityEngine
         public static TextWriter Output = Console.Error;
 
         public static void Log(object message) => Output.WriteLine(message);
-        public static void Log(object message, Object context) => Log(message);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
         public static void LogWarning(object message) => Output.WriteLine("Warning: " + message);
-        public static void LogWarning(object message, Object context) => LogWarning(message);
         public static void LogError(object message) => Output.WriteLine("Error: " + message);
-        public static void LogError(object message, Object context) => LogError(message);
         public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
 
         public static void LogException(Exception exception)
@@ -125,29 +114,10 @@ namespace UnityEngine
 
         public static void InitState(int seed) => _random = new System.Random(seed);
 
-        public static float value => (float)_random.NextDouble();
-
         /// <summary>An int from min (inclusive) to max (exclusive); max when they are equal.</summary>
         public static int Range(int min, int max) => min >= max ? min : _random.Next(min, max);
 
         public static float Range(float min, float max) => min + (float)_random.NextDouble() * (max - min);
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                var angle = Range(0f, 2f * Mathf.PI);
-                var radius = Mathf.Sqrt(value);
-                return new Vector2(Mathf.Cos(angle) * radius, Mathf.Sin(angle) * radius);
-            }
-        }
-    }
-
-    public enum RuntimePlatform
-    {
-        LinuxPlayer,
-        Android,
-        IPhonePlayer
     }
 
     public static class Application
@@ -155,8 +125,6 @@ namespace UnityEngine
         public static string version { get; internal set; } = "1.0";
         public static int targetFrameRate { get; set; } = -1;
         public static bool isMobilePlatform => false;
-        public static bool isEditor => false;
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
 
         /// <summary>The save folder; the host sets it (by default one per user).</summary>
         public static string persistentDataPath { get; internal set; } =
@@ -167,8 +135,6 @@ namespace UnityEngine
             Engine.QuitRequested = true;
             Debug.Log("Application.Quit");
         }
-
-        public static void OpenURL(string url) => Debug.Log("Application.OpenURL " + url);
     }
 
     public static class Screen
@@ -176,7 +142,6 @@ namespace UnityEngine
         public static int width { get; internal set; } = 1080;
         public static int height { get; internal set; } = 1920;
         public static bool fullScreen { get; set; } = true;
-        public static float dpi => 326f;
     }
 
     public partial class Camera : Behaviour
@@ -198,10 +163,6 @@ namespace UnityEngine
             }
         }
 
-        public float orthographicSize { get; set; } = 5f;
-        public float fieldOfView { get; set; } = 60f;
-        public Color backgroundColor { get; set; }
-
         public Vector3 WorldToScreenPoint(Vector3 position) => position;
         public Vector3 ScreenToWorldPoint(Vector3 position) => position;
     }
@@ -219,7 +180,6 @@ namespace UnityEngine
         internal float WaitUntilTime;
         internal int WaitFrame;
         internal bool Done;
-        internal bool IsInvoke;
     }
 
     public sealed class WaitForSeconds : YieldInstruction
@@ -247,25 +207,9 @@ namespace UnityEngine
         public override bool keepWaiting => Time.realtimeSinceStartup < _until - 1e-5f;
     }
 
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> _predicate;
-        public WaitUntil(Func<bool> predicate) => _predicate = predicate;
-        public override bool keepWaiting => !_predicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> _predicate;
-        public WaitWhile(Func<bool> predicate) => _predicate = predicate;
-        public override bool keepWaiting => _predicate();
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; private set; }
-        public float progress => isDone ? 1f : 0f;
-        public bool allowSceneActivation { get; set; } = true;
         public event Action<AsyncOperation> completed;
 
         internal void Complete()
@@ -280,19 +224,10 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute { }
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class HideInInspector : Attribute { }
-
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public class HeaderAttribute : Attribute
     {
         public HeaderAttribute(string header) { }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class TooltipAttribute : Attribute
-    {
-        public TooltipAttribute(string tooltip) { }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
@@ -305,30 +240,13 @@ namespace UnityEngine
     public class SpaceAttribute : Attribute
     {
         public SpaceAttribute() { }
-        public SpaceAttribute(float height) { }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class TextAreaAttribute : Attribute
-    {
-        public TextAreaAttribute() { }
-        public TextAreaAttribute(int minLines, int maxLines) { }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class MultilineAttribute : Attribute
-    {
-        public MultilineAttribute() { }
-        public MultilineAttribute(int lines) { }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1, m_Type2;
+        public Type m_Type0;
         public RequireComponent(Type requiredComponent) => m_Type0 = requiredComponent;
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) => m_Type1 = requiredComponent2;
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) : this(requiredComponent, requiredComponent2) => m_Type2 = requiredComponent3;
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -336,27 +254,10 @@ namespace UnityEngine
     {
         public string fileName { get; set; }
         public string menuName { get; set; }
-        public int order { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ExecuteInEditMode : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class DisallowMultipleComponent : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class AddComponentMenu : Attribute
-    {
-        public AddComponentMenu(string menuName) { }
-        public AddComponentMenu(string menuName, int order) { }
-    }
-
-    [AttributeUsage(AttributeTargets.Method)]
-    public sealed class ContextMenu : Attribute
-    {
-        public ContextMenu(string itemName) { }
-    }
 
     #endregion
 }
@@ -365,8 +266,7 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode
     {
-        Single,
-        Additive
+        Single
     }
 
     public struct Scene
@@ -379,8 +279,6 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         public static Scene GetActiveScene() => new Scene(Engine.ActiveSceneIndex);
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => Engine.RequestScene(sceneBuildIndex);
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) => Engine.RequestScene(sceneBuildIndex);
-        public static void LoadScene(int sceneBuildIndex) => Engine.RequestScene(sceneBuildIndex);
     }
 }

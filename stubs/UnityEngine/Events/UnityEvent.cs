@@ -14,8 +14,6 @@ namespace UnityEngine.Events
     {
         private List<Delegate> _calls = new List<Delegate>();
 
-        public void RemoveAllListeners() => _calls.Clear();
-
         private protected void AddCall(Delegate call) => _calls.Add(call);
 
         private protected void RemoveCall(Delegate call) => _calls.RemoveAll(c => c.Equals(call));
@@ -44,8 +42,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => AddCall(call);
-
-        public void RemoveListener(UnityAction<T0> call) => RemoveCall(call);
 
         public void Invoke(T0 arg0)
         {

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UI graphics: Graphic (colour, material, raycast target), MaskableGraphic, and the
+// Stand-in for Unity's UI graphics: Graphic (colour), MaskableGraphic, and the
 // Image and Text components. Nothing is drawn; the host reads what they hold.
 using UnityEngine.EventSystems;
 
@@ -7,10 +7,6 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         public virtual Color color { get; set; } = Color.white;
-
-        public virtual Material material { get; set; }
-
-        public bool raycastTarget { get; set; } = true;
     }
 
     public abstract class MaskableGraphic : Graphic
@@ -22,22 +18,12 @@ namespace UnityEngine.UI
         public enum Type
         {
             Simple,
-            Sliced,
-            Tiled,
-            Filled
+            Sliced
         }
-
-        private float _fillAmount = 1f;
 
         public Sprite sprite { get; set; }
 
         public Type type { get; set; }
-
-        public float fillAmount
-        {
-            get => _fillAmount;
-            set => _fillAmount = Mathf.Clamp01(value);
-        }
     }
 
     public class Text : MaskableGraphic

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UI ScrollRect: its content, the scroll directions, and the scroll position as a
+// Stand-in for Unity's UI ScrollRect: its content and the scroll position as a
 // normalised pair (0 = left/bottom, 1 = right/top) kept as data; a change is reported by onValueChanged.
 using System;
 using UnityEngine.Events;
@@ -17,12 +17,6 @@ namespace UnityEngine.UI
 
         public RectTransform content { get; set; }
 
-        public bool horizontal { get; set; } = true;
-
-        public bool vertical { get; set; } = true;
-
-        public Vector2 velocity { get; set; }
-
         public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
 
         public Vector2 normalizedPosition
@@ -38,18 +32,6 @@ namespace UnityEngine.UI
                 _normalizedPosition = value;
                 onValueChanged.Invoke(value);
             }
-        }
-
-        public float horizontalNormalizedPosition
-        {
-            get => _normalizedPosition.x;
-            set => normalizedPosition = new Vector2(value, _normalizedPosition.y);
-        }
-
-        public float verticalNormalizedPosition
-        {
-            get => _normalizedPosition.y;
-            set => normalizedPosition = new Vector2(_normalizedPosition.x, value);
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UI mesh effects Shadow and Outline: their effect colour, nothing is drawn.
+// Stand-in for Unity's UI mesh effect Shadow: its effect colour, nothing is drawn.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -6,9 +6,5 @@ namespace UnityEngine.UI
     public class Shadow : UIBehaviour
     {
         public Color effectColor { get; set; } = new Color(0f, 0f, 0f, 0.5f);
-    }
-
-    public class Outline : Shadow
-    {
     }
 }
