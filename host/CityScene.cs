@@ -15,19 +15,16 @@ namespace Host
 {
     public static class CityScene
     {
-        static Sprite _blank;
-
         public static void Build(Content content)
         {
             Services.Build(content);
-            _blank = content.BlankSprite;
             new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
             new GameObject("ForceFPS", typeof(ForceFPS));
             new GameObject("EventSystem", typeof(EventSystem));
             var manager = new GameObject("Canvas", typeof(Canvas)).AddComponent<MenuManager>();
             manager.MenuPrefabs.AddRange(new Menu[]
             {
-                MapMenuPrefab(content), HomeMenuPrefab(), StoreMenuPrefab(content), ClubMenuPrefab(), InfoMenuPrefab(),
+                MapMenuPrefab(content), HomeMenuPrefab(), StoreMenuPrefab(content), ClubMenuPrefab(), InfoMenuPrefab(content),
                 AdDialogMenuPrefab(), TutorialMenuPrefab(), PromoPackageMenuPrefab(content)
             });
         }
@@ -235,7 +232,7 @@ namespace Host
             return root;
         }
 
-        static InfoMenu InfoMenuPrefab()
+        static InfoMenu InfoMenuPrefab(Content content)
         {
             var menu = MenuPrefab<InfoMenu>("InfoMenu", false);
             var root = menu.gameObject;
@@ -243,7 +240,7 @@ namespace Host
             var copies = Bar(root, "InfoCopiesSlider");
             var upgrade = Tap(root, "UpgradeButton", menu.OnUpgradeButtonPressed);
             Label(upgrade.gameObject, "UpgradeText", "UPGRADE");
-            var fourSprites = Enumerable.Repeat(_blank, 4).ToArray();
+            var fourSprites = Enumerable.Repeat(content.BlankSprite, 4).ToArray();
             return menu.Set("_recordSprite", Picture(root, "InfoRecordImage")).Set("_artistSongText", Label(root, "InfoArtistSong"))
                 .Set("_levelText", Label(root, "InfoLevel")).Set("_upgradeArrowImage", Picture(root, "InfoUpgradeArrow"))
                 .Set("_upgradeFillmentImage", copies.fillRect.GetComponent<Image>()).Set("_upgradeFillmentText", Label(copies.gameObject, "InfoCopies"))
@@ -252,7 +249,7 @@ namespace Host
                 .Set("_impactImage", Picture(root, "InfoImpactIcon")).Set("_impactAmountText", Label(root, "InfoImpact"))
                 .Set("_impactUpAmountText", Label(root, "InfoImpactUp")).Set("_colorImage", Picture(root, "InfoColorIcon"))
                 .Set("_colorText", Label(root, "InfoColor")).Set("_otherInfoText", Label(root, "InfoOther")).Set("_upgradeButton", upgrade)
-                .Set("_impactSprites", fourSprites).Set("_colorSprites", fourSprites.ToArray()).Set("_buttonSprite", _blank)
+                .Set("_impactSprites", fourSprites).Set("_colorSprites", fourSprites.ToArray()).Set("_buttonSprite", content.BlankSprite)
                 .Set("_inactiveButtonColor", Color.gray).Set("_inactiveTextColor", Color.gray);
         }
 
@@ -267,8 +264,9 @@ namespace Host
                 .Set("_rewardCurrencyImage", Picture(root, "AdRewardIcon")).Set("_cashSprite", Art("Cash")).Set("_gemSprite", Art("Gem"));
         }
 
-        /// <summary>The tutorial overlay: manager and player bubbles, the name prompt and the full-screen "next" button.</summary>
-        static TutorialMenu TutorialMenuPrefab()
+        /// <summary>The tutorial overlay of the city and the gig scenes (the menus beneath stay visible): manager and
+        /// player bubbles, the name prompt and the full-screen "next" button.</summary>
+        internal static TutorialMenu TutorialMenuPrefab()
         {
             var menu = MenuPrefab<TutorialMenu>("TutorialMenu", false);
             var root = menu.gameObject;
@@ -320,7 +318,7 @@ namespace Host
             return button;
         }
 
-        static Button Tap(GameObject parent, string name, UnityAction onClick = null) => Clickable(parent.Child(name), onClick);
+        internal static Button Tap(GameObject parent, string name, UnityAction onClick = null) => Clickable(parent.Child(name), onClick);
 
         static Text Label(GameObject parent, string name, string text = "")
         {
@@ -364,7 +362,7 @@ namespace Host
         }
 
         /// <summary>A placeholder sprite named for the state it shows.</summary>
-        static Sprite Art(string name)
+        internal static Sprite Art(string name)
         {
             var sprite = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
             sprite.name = name;

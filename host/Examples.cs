@@ -5,7 +5,6 @@ using System;
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
@@ -72,12 +71,12 @@ namespace Host
             var menu = prefab.AddComponent<AwesomeMenu>();
             menu.Background = prefab.AddComponent<Image>();
             menu.Title = prefab.Child<Text>("Title");
-            AddButton(prefab, "HideButton", AwesomeMenu.Hide);
+            CityScene.Tap(prefab, "HideButton", AwesomeMenu.Hide);
             var canvas = Canvas();
             canvas.AddComponent<MenuManager>().MenuPrefabs.Add(menu);
             var input = canvas.Child<InputField>("AwesomenessInput");
             input.text = "1";
-            AddButton(canvas, "ShowButton", () => AwesomeMenu.Show(float.Parse(input.text, CultureInfo.InvariantCulture)));
+            CityScene.Tap(canvas, "ShowButton", () => AwesomeMenu.Show(float.Parse(input.text, CultureInfo.InvariantCulture)));
             Watch(canvas, "Background", () => MenuManager.Instance.MenuStack.Contains(AwesomeMenu.Instance)
                 ? ((Color32)AwesomeMenu.Instance.Background.color).ToString() : "");
         }
@@ -141,7 +140,7 @@ namespace Host
             var popup = canvas.Child("Popup", typeof(Image), typeof(Animator), typeof(TurnOffAtAnimatorStateScript));
             popup.GetComponent<TurnOffAtAnimatorStateScript>().Set("_desiredStateName", "Closed");
             popup.Child<Text>("PopupText").text = "Turns off at its animator's Closed state";
-            AddButton(popup, "ClosePopupButton", () => popup.GetComponent<Animator>().Play("Closed"));
+            CityScene.Tap(popup, "ClosePopupButton", () => popup.GetComponent<Animator>().Play("Closed"));
             var marker = new GameObject("MarkerParent").Child<WorldPosition>("Marker");
             marker.transform.parent.position = new Vector3(1, 2, 3);
             marker.transform.localPosition = new Vector3(1, 0, 0);
@@ -153,9 +152,6 @@ namespace Host
         }
 
         static Material Tinted(Color color) => new Material(Shader.Find("Diffuse")) { color = color };
-
-        static void AddButton(GameObject parent, string name, UnityAction onClick) =>
-            parent.Child(name, typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(onClick);
 
         static void Watch(GameObject parent, string name, Func<string> value) =>
             parent.Child(name, typeof(Text), typeof(Readout)).GetComponent<Readout>().Value = value;

@@ -10,7 +10,6 @@ using SonicBloom.Koreo.Players;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.Audio;
-using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
@@ -30,7 +29,7 @@ namespace Host
             new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" }.transform.position = new Vector3(0, 8, -10);
             new GameObject("EventSystem", typeof(EventSystem));
             new GameObject("MenuManager", typeof(Canvas), typeof(MenuManager)).GetComponent<MenuManager>().MenuPrefabs =
-                new List<Menu> { GigUiMenuPrefab(), PauseMenuPrefab(), EndingMenuPrefab(content), TutorialMenuPrefab() };
+                new List<Menu> { GigUiMenuPrefab(), PauseMenuPrefab(), EndingMenuPrefab(), CityScene.TutorialMenuPrefab() };
 
             Music();
             new GameObject("GigInitials", typeof(GigInitials)).GetComponent<GigInitials>()
@@ -42,7 +41,7 @@ namespace Host
                 .Set("_faderLeftPosition", -0.3f).Set("_faderRightPosition", 0.3f).Set("_faderMiddlePosition", 0f);
             var bags = RecordBags(content);
             Dancers(content, scene == Constants.Scenes.Club ? 28 : 16);
-            Hud(content);
+            Hud();
             new GameObject("TapToTempoHandler", typeof(TapToTempoHandler));
             new GameObject("ScoreSystem", typeof(ScoreSystem));
             var game = new GameObject("GameController", typeof(GameController)).GetComponent<GameController>();
@@ -158,16 +157,9 @@ namespace Host
                 .Set("_levelNumberText", level.GetComponent<Text>()).Set("_levelNumberOutline", level.GetComponent<NicerOutline>())
                 .Set("_levelNumberShadow", level.GetComponent<BestFitOutline>()).Set("_levelTextOutline", badge.GetComponent<NicerOutline>())
                 .Set("_levelTextShadow", badge.GetComponent<BestFitOutline>())
-                .Set("_clubRecordSprite", Named(content, "ClubRecordIcon")).Set("_radioRecordSprite", Named(content, "RadioRecordIcon"))
+                .Set("_clubRecordSprite", CityScene.Art("ClubRecordIcon")).Set("_radioRecordSprite", CityScene.Art("RadioRecordIcon"))
                 .Set("_recordIconSpriteRenderer", info.Child<SpriteRenderer>("TypeIcon"));
             return record;
-        }
-
-        static Sprite Named(Content content, string name)
-        {
-            var sprite = Sprite.Create(content.BlankSprite.texture, content.BlankSprite.rect, content.BlankSprite.pivot);
-            sprite.name = name;
-            return sprite;
         }
 
         /// <summary>The clubbers: spawn points along the walls, the dancer prefab and its models, and the dance floor
@@ -218,7 +210,7 @@ namespace Host
         }
 
         /// <summary>The gig's screen canvas: time, score (red shake), prompts, smileys, dancing bars, waveforms, beat info.</summary>
-        static void Hud(Content content)
+        static void Hud()
         {
             var hud = new GameObject("GigHud", typeof(Canvas), typeof(GigUiHandler));
             var scorePanel = hud.Child<Image>("ScorePanel");
@@ -233,7 +225,7 @@ namespace Host
                 .Set("_middlePromptText", middle.GetComponent<Text>()).Set("_middlePromptAnimator", middle.GetComponent<Animator>())
                 .Set("_scoreMultiplierText", hud.Child<Text>("ScoreMultiplier")).Set("_scoringRedShake", shake);
             var smileys = hud.Child<GigSmileysHandler>("GigSmileys");
-            smileys.Set("_smileysHandler", Smileys(content, smileys.gameObject.Child("Smileys"), 3));
+            smileys.Set("_smileysHandler", Smileys(smileys.gameObject.Child("Smileys")));
 
             var bars = hud.Child("DancingBars", typeof(DancingBarHandler));
             bars.GetComponent<DancingBarHandler>().Set("_dancingBars", Colors.Select(color =>
@@ -275,26 +267,19 @@ namespace Host
                 return wave.GetComponent<InfoWave>().Set("_turnOfLayout", true);
             }).ToArray();
             info.GetComponent<InfoWaveHandler>().Set("_infoWaves", infoWaves)
-                .Set("_tapToTempoSprites", new[] { Named(content, "TapIcon"), Named(content, "TapIconLit") })
-                .Set("_crossFaderSpritesFromRight", new[] { Named(content, "FaderFromRight"), Named(content, "FaderFromRightLit") })
-                .Set("_crossFaderSpritesFromLeft", new[] { Named(content, "FaderFromLeft"), Named(content, "FaderFromLeftLit") });
+                .Set("_tapToTempoSprites", new[] { CityScene.Art("TapIcon"), CityScene.Art("TapIconLit") })
+                .Set("_crossFaderSpritesFromRight", new[] { CityScene.Art("FaderFromRight"), CityScene.Art("FaderFromRightLit") })
+                .Set("_crossFaderSpritesFromLeft", new[] { CityScene.Art("FaderFromLeft"), CityScene.Art("FaderFromLeftLit") });
         }
 
-        static SmileysHandler Smileys(Content content, GameObject parent, int count) =>
-            parent.AddComponent<SmileysHandler>().Set("_emptySmiley", Named(content, "SmileyEmpty")).Set("_fullSmiley", Named(content, "SmileyFull"))
-                .Set("_smileys", Enumerable.Range(1, count).Select(i => parent.Child<Image>(parent.name + i)).ToArray());
-
-        static Button Button(GameObject parent, string name, UnityAction onClick)
-        {
-            var button = parent.Child(name, typeof(Image), typeof(Button)).GetComponent<Button>();
-            button.onClick.AddListener(onClick);
-            return button;
-        }
+        static SmileysHandler Smileys(GameObject parent) =>
+            parent.AddComponent<SmileysHandler>().Set("_emptySmiley", CityScene.Art("SmileyEmpty")).Set("_fullSmiley", CityScene.Art("SmileyFull"))
+                .Set("_smileys", Enumerable.Range(1, 3).Select(i => parent.Child<Image>(parent.name + i)).ToArray());
 
         static Menu GigUiMenuPrefab()
         {
             var menu = Engine.CreatePrefab("GigUiMenu").AddComponent<GigUiMenu>();
-            Button(menu.gameObject, "PauseButton", menu.PauseClicked);
+            CityScene.Tap(menu.gameObject, "PauseButton", menu.PauseClicked);
             // Made when the menu manager opens this menu at its Start, after EventManager's Start made the event table.
             menu.gameObject.Child("BeatPulser", typeof(Image), typeof(Animator), typeof(BeatPulserScript));
             return menu;
@@ -306,16 +291,16 @@ namespace Host
             var menu = prefab.AddComponent<GigPauseMenu>();
             menu.DisableMenusUnderneath = false;
             prefab.Child<Text>("PauseTitle").text = "Paused";
-            Button(prefab, "ContinueButton", menu.ContinueButtonClicked);
-            Button(prefab, "QuitButton", menu.QuitGigButtonClicked);
+            CityScene.Tap(prefab, "ContinueButton", menu.ContinueButtonClicked);
+            CityScene.Tap(prefab, "QuitButton", menu.QuitGigButtonClicked);
             var dialog = prefab.Child("QuitDialog", typeof(Image));
-            Button(dialog, "QuitYesButton", menu.DialogYesButtonClicked);
-            Button(dialog, "QuitNoButton", menu.DialogNoButtonClicked);
+            CityScene.Tap(dialog, "QuitYesButton", menu.DialogYesButtonClicked);
+            CityScene.Tap(dialog, "QuitNoButton", menu.DialogNoButtonClicked);
             dialog.SetActive(false);
             return menu.Set("_confirmationDialog", dialog).Set("_conseText", dialog.Child<Text>("Consequences"));
         }
 
-        static Menu EndingMenuPrefab(Content content)
+        static Menu EndingMenuPrefab()
         {
             var prefab = Engine.CreatePrefab("GigEndingMenu");
             var group = prefab.AddComponent<CanvasGroup>();
@@ -330,7 +315,7 @@ namespace Host
             var manager = prefab.Child("Manager", typeof(Image));
             var bubble = manager.Child("ManagerBubble", typeof(Image));
             menu.Set("_canvasGroup", group).Set("_pointsText", Hidden(prefab, "Points")).Set("_smileysParent", smileys)
-                .Set("_smileysHandler", Smileys(content, smileys, 3)).Set("_smileysText", smileys.Child<Text>("SmileysCash"))
+                .Set("_smileysHandler", Smileys(smileys)).Set("_smileysText", smileys.Child<Text>("SmileysCash"))
                 .Set("_totalText", Hidden(prefab, "Total")).Set("_fameText", Hidden(prefab, "Fame"))
                 .Set("_managerParent", manager).Set("_bubbleParent", bubble).Set("_speechText", bubble.Child<Text>("ManagerSpeech"))
                 .Set("_managerSpeeches", new[]
@@ -342,29 +327,7 @@ namespace Host
                 });
             smileys.SetActive(false);
             bubble.SetActive(false);
-            Button(prefab, "EndContinueButton", menu.ContinueClicked);
-            return menu;
-        }
-
-        /// <summary>The tutorial overlay (the gig UI beneath stays visible), named as the city's: manager and player
-        /// bubbles, the name prompt and the "next" button that its steps show.</summary>
-        static Menu TutorialMenuPrefab()
-        {
-            var menu = Engine.CreatePrefab("TutorialMenu").AddComponent<TutorialMenu>();
-            menu.DisableMenusUnderneath = false;
-            var root = menu.gameObject;
-            var blocker = root.Child("ClickBlocker", typeof(Image));
-            var manager = root.Child("Manager", typeof(Image));
-            var managerBubble = manager.Child("ManagerBubble", typeof(Image));
-            var playerBubble = root.Child("PlayerBubble", typeof(Image));
-            var namePrompt = root.Child("NamePrompt", typeof(Image));
-            var next = Button(root, "NextButton", menu.FrameClicked).gameObject;
-            menu.Set("_managerParent", manager).Set("_managerBubbleParent", managerBubble).Set("_managerBubbleText", managerBubble.Child<Text>("ManagerText"))
-                .Set("_playerBubbleParent", playerBubble).Set("_playerBubbleText", playerBubble.Child<Text>("PlayerText"))
-                .Set("_namePromptParent", namePrompt).Set("_nameInputField", namePrompt.Child<InputField>("NameInput"))
-                .Set("_confirmButton", Button(namePrompt, "ConfirmButton", menu.ConfirmClicked)).Set("_clickBlocker", blocker).Set("_clickButton", next)
-                .Set("_stepWaitTimeSeconds", 1f).Set("_waitForClick", 1f).Set("_cashFromTutorial", 1000).Set("_objectsFlashingTimeSeconds", 3f);
-            foreach (var hidden in new[] { blocker, manager, managerBubble, playerBubble, namePrompt, next }) hidden.SetActive(false);
+            CityScene.Tap(prefab, "EndContinueButton", menu.ContinueClicked);
             return menu;
         }
     }

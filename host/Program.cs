@@ -1,7 +1,6 @@
 // The start: builds the game's scenes, boots the city (or a gig, or an example scene) and takes typed lines
 // from standard input until it ends.
 using System;
-using System.IO;
 using UnityEngine;
 
 namespace Host

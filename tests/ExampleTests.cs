@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Jobs 16-19: the third-party example scenes and the small scene scripts.</summary>
+    /// <summary>The third-party example scenes and the small scene scripts.</summary>
     public class ExampleTests : GameTest
     {
         [Fact]

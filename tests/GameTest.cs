@@ -29,16 +29,29 @@ namespace Tests
             Game.Boot();
         }
 
-        /// <summary>Boots a player whose saved progress has every tutorial stage done.</summary>
-        protected void BootWithTutorialDone()
+        /// <summary>Boots a player whose saved progress has these tutorial stages done.</summary>
+        protected void BootWithStagesDone(params Constants.TutorialStages[] done)
         {
-            ES3.Save("Tutorial", Enum.GetValues<Constants.TutorialStages>().Select(s => (int)s).ToList());
+            ES3.Save("Tutorial", done.Select(s => (int)s).ToList());
             Game.Boot();
         }
+
+        protected void BootWithTutorialDone() => BootWithStagesDone(Enum.GetValues<Constants.TutorialStages>());
+
+        /// <summary>Saves the owned copies and level of each record.</summary>
+        protected static void SaveCopies(params (int id, int level, int copies)[] records) =>
+            ES3.Save("UpgradeData", records.Select(r => new UpgradeData { RecordID = r.id, Level = r.level, OwnedCopies = r.copies }).ToList());
 
         protected void Do(params string[] lines)
         {
             foreach (var line in lines) Assert.True(Player.Do(line), $"{line}\n{Output}");
+        }
+
+        /// <summary>Steps frames until the condition holds, 3000 at most.</summary>
+        protected static void Until(Func<bool> done)
+        {
+            for (var i = 0; i < 3000 && !done(); i++) Engine.Step();
+            Assert.True(done());
         }
 
         protected string Screen => string.Join("\n", Player.Screen());

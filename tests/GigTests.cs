@@ -29,12 +29,6 @@ namespace Tests
 
         void Play(string vinyl, string deck) => Do("tap RecordBag1", $"drag {vinyl} {deck}");
 
-        static void Until(Func<bool> done)
-        {
-            for (var i = 0; i < 3000 && !done(); i++) Engine.Step();
-            Assert.True(done());
-        }
-
         /// <summary>Steps until the main deck's part reaches the beat as heard (its events come 0.1 s, a fifth of a beat, late).</summary>
         static void ToBeat(float beat, State part = State.Main)
         {
@@ -291,7 +285,7 @@ namespace Tests
         [Fact]
         public void ARecordPullsItsReachOfItsColourAndEachDancerAddsToTheScore()
         {
-            ES3.Save("UpgradeData", new List<UpgradeData> { new UpgradeData { RecordID = 4, Level = 2, OwnedCopies = 1 } });
+            SaveCopies((4, 2, 1));
             Game.Content.RecordStats[Constants.RecordRarity.Common].Find(r => r.RecordType == Constants.RecordTypes.Club).Reach = 2;
             StartGig(Constants.Scenes.Club);
             Assert.True(Dancers.Count(d => d.DancerColor == Colors.Cyan) > 4);

@@ -14,9 +14,6 @@ namespace Tests
         static void SaveProgress(int cash, int gems, params int[] owned) =>
             ES3.Save("PlayerData", new PlayerData { Cash = cash, Gems = gems, RecordIDs = owned.ToList() });
 
-        static void SaveCopies(params (int id, int level, int copies)[] records) =>
-            ES3.Save("UpgradeData", records.Select(r => new UpgradeData { RecordID = r.id, Level = r.level, OwnedCopies = r.copies }).ToList());
-
         static UpgradeData Copies(int id) => The<GameDataHandler>().UpgradeDatas.Find(u => u.RecordID == id);
 
         /// <summary>The records on the collection pages, in order.</summary>

@@ -11,12 +11,6 @@ namespace Tests
     {
         static GameDataHandler Data => Singleton<GameDataHandler>.Instance;
 
-        void Boot(params Stage[] done)
-        {
-            ES3.Save("Tutorial", done.Select(s => (int)s).ToList());
-            Game.Boot();
-        }
-
         /// <summary>Taps the tutorial's click frame once it shows, as many times as asked.</summary>
         void Next(int times = 1)
         {
@@ -26,7 +20,7 @@ namespace Tests
         /// <summary>Waits for the tap-to-tempo prompt on the right deck, then taps it on the beat that many times.</summary>
         void TapOnTheBeat(int taps)
         {
-            for (var i = 0; i < 900 && !Singleton<TapToTempoHandler>.Instance.RightPlayerTapToTempoActivated; i++) Engine.Step();
+            Until(() => Singleton<TapToTempoHandler>.Instance.RightPlayerTapToTempoActivated);
             Do("wait 0.4");
             for (var i = 0; i < taps; i++) Do("tap RightDeck", "wait 0.4333");
         }
@@ -64,7 +58,7 @@ namespace Tests
         [Fact]
         public void GigStageReactsToThePlayerThenEndsTutorialModeAndTheGigGoesOn()
         {
-            Boot(Stage.NameAsking);
+            BootWithStagesDone(Stage.NameAsking);
             var blue = Game.Content.Records[4];
             Data.RewardRecord(blue);
             RecordBagSetup.Instance.InsertRecord(blue, 1, 0);
@@ -114,7 +108,7 @@ namespace Tests
         [Fact]
         public void BackFromGigGivesTheAdvanceThenStoreBackFromStoreAndAdRunOnceEach()
         {
-            Boot(Stage.NameAsking, Stage.Gig);
+            BootWithStagesDone(Stage.NameAsking, Stage.Gig);
             Do("wait 2");
             Assert.Contains("ManagerText: Not bad, you can definitely spin", Screen);
             Next(2);
@@ -143,7 +137,7 @@ namespace Tests
         [Fact]
         public void HomeInsightsAndClubStagesRunOnceEach()
         {
-            Boot(Stage.NameAsking, Stage.Gig, Stage.BackFromGig, Stage.Store, Stage.BackFromStore, Stage.Ad);
+            BootWithStagesDone(Stage.NameAsking, Stage.Gig, Stage.BackFromGig, Stage.Store, Stage.BackFromStore, Stage.Ad);
             Do("tap HomeButton");
             Assert.Contains("I was in the neighbourhood", Screen);
             Next();
@@ -167,7 +161,7 @@ namespace Tests
         [Fact]
         public void APlayerWhoLeftTheTutorialGigIsSentBackToIt()
         {
-            Boot(Stage.NameAsking);
+            BootWithStagesDone(Stage.NameAsking);
             Assert.Contains("ManagerText: Hey you! What happened last time?", Screen);
             Next(2);
             Do("wait 5");
@@ -184,9 +178,6 @@ namespace Tests
         {
             var cases = new (Stage[] done, string line)[]
             {
-                (new Stage[0], "Hey there, are you a Dj?"),
-                (new[] { Stage.NameAsking }, "What happened last time?"),
-                (new[] { Stage.NameAsking, Stage.Gig }, "Not bad, you can definitely spin"),
                 (new[] { Stage.NameAsking, Stage.Gig, Stage.BackFromGig }, null),
                 (new[] { Stage.NameAsking, Stage.Gig, Stage.BackFromGig, Stage.BackFromStore }, "The ad-van just appeared!"),
                 (System.Enum.GetValues<Stage>().Where(s => s != Stage.GigPrematureExit).ToArray(), null),
@@ -194,7 +185,7 @@ namespace Tests
             foreach (var (done, line) in cases)
             {
                 Game.Setup(SaveDir, 1);
-                Boot(done);
+                BootWithStagesDone(done);
                 Do("wait 10");
                 if (line == null) Assert.DoesNotContain("ManagerText", Screen);
                 else Assert.Contains(line, Screen);
