@@ -49,7 +49,6 @@ namespace UnityEngine.UI
         {
         }
 
-        private float _minValue;
         private float _maxValue = 1f;
         private float _value;
 
@@ -75,7 +74,7 @@ namespace UnityEngine.UI
 
         private void Set(float input)
         {
-            var newValue = Mathf.Clamp(input, _minValue, _maxValue);
+            var newValue = Mathf.Clamp(input, 0f, _maxValue);
             if (_value == newValue)
             {
                 return;
