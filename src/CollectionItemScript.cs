@@ -42,6 +42,7 @@ public class CollectionItemScript : MonoBehaviour
             return;
         }
 
+        _dataParent.SetActive(true);
         var finalColor = SupportClass.ResolveColor(_record.Record.RecordAndDancerColor);
 
         if (_record.Record.RecordSprite != null)

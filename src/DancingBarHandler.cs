@@ -23,7 +23,7 @@ public class DancingBarHandler : Singleton<DancingBarHandler>
         int colors = System.Enum.GetNames(typeof(Constants.RecordAndDancerColors)).Length;
         for (int i = 0; i < _dancingBars.Count; i++)
         {
-            _dancingBars[i].SetupMyColor((Constants.RecordAndDancerColors) Mathf.Clamp(i,0,colors));
+            _dancingBars[i].SetupMyColor((Constants.RecordAndDancerColors) Mathf.Clamp(i,0,colors - 1));
         }
     }
 

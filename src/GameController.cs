@@ -1347,8 +1347,9 @@ public class GameController : Singleton<GameController>
     /// </summary>
     private void UnregisterKoreographyEvents()
     {
-        Singleton<MusicController>.Instance.RightKoreographer.UnregisterForAllEvents(this);
-        Singleton<MusicController>.Instance.LeftKoreographer.UnregisterForAllEvents(this);
+        if (Singleton<MusicController>.Instance == null) return;
+        if (Singleton<MusicController>.Instance.RightKoreographer != null) Singleton<MusicController>.Instance.RightKoreographer.UnregisterForAllEvents(this);
+        if (Singleton<MusicController>.Instance.LeftKoreographer != null) Singleton<MusicController>.Instance.LeftKoreographer.UnregisterForAllEvents(this);
     }
 
     #endregion

@@ -20,6 +20,7 @@ public class InfoBeatScript : MonoBehaviour
         _indicatorImage.enabled = true;
         _indicatorLine.enabled = true;
         _indicatorImage.color = Color.white;
+        StopAllCoroutines();
         StartCoroutine(Animate());
     }
 

@@ -102,6 +102,8 @@ public class InfoMenu : Menu<InfoMenu>
         {
             _upgradeFillmentSlider.gameObject.SetActive(false);
             _upgradeButton.gameObject.SetActive(false);
+            _reachUpAmountText.text = string.Empty;
+            _impactUpAmountText.text = string.Empty;
         }
         
         _rarityText.text = (_record.Record.RecordRarity + " " + _record.Record.RecordType + " record").ToUpper();

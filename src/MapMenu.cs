@@ -134,11 +134,11 @@ public class MapMenu : SimpleMenu<MapMenu> {
 
 		var tutorialFlagAd = GameDataHandler.Instance.IsTutorialStageCompleted(Constants.TutorialStages.Ad);
 		if (!tutorialFlagAd) {
-			TutorialChecker.Instance.CheckTutorialStatusFor(Constants.TutorialStages.Ad); // start tutorial for ads
+			if (TutorialChecker.Instance != null) TutorialChecker.Instance.CheckTutorialStatusFor(Constants.TutorialStages.Ad); // start tutorial for ads
 			return;
 		}
 
-		if (UnityEngine.Random.Range(0, 100) <= _adOfferChancePercentage) {
+		if (UnityEngine.Random.Range(0, 100) < _adOfferChancePercentage) {
 			_adCar.SetActive(true);
 			AnalyticsHandler.Instance.AdOffered(rewarded: AdsManager.Instance.IsAdRewarded(), network: AdsManager.Instance.CurrentAdvertisingNetwork, placementId: AdsManager.Instance.PlacementId.ToString(), adSource: AnalyticsHandler.AdSource.Car);
 		}

@@ -344,6 +344,6 @@ public class MusicController : Singleton<MusicController> {
 	}
 
 	public void EndGig() {
-		GigEndSnapshot.TransitionTo(4);
+		GigEndSnapshot.TransitionTo(_gigEndTransitionTime);
 	}
 }

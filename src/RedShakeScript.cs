@@ -17,6 +17,8 @@ public class RedShakeScript : MonoBehaviour
     {
         if (TextToUse != null)
             _startingColor = TextToUse.color;
+        if (ImageToUseTransform != null)
+            _imageStartingX = ImageToUseTransform.anchoredPosition.x;
     }
 
     private void OnDisable()
@@ -117,8 +119,10 @@ public class RedShakeScript : MonoBehaviour
     private void ResetAnimComponents()
     {
         _animating = false;
-        TextToUse.color = _startingColor;
-        ImageToUseTransform.anchoredPosition = new Vector2(_imageStartingX, ImageToUseTransform.anchoredPosition.y);
+        if (TextToUse != null)
+            TextToUse.color = _startingColor;
+        if (ImageToUseTransform != null)
+            ImageToUseTransform.anchoredPosition = new Vector2(_imageStartingX, ImageToUseTransform.anchoredPosition.y);
     }
     
 }

@@ -13,6 +13,7 @@ public class TapToTempoHandler : Singleton<TapToTempoHandler> {
     private bool _promptTtt;
     private int _hitIndex;
     private int _audioDelaySamples;
+    private Coroutine _hitMissedChecker;
 
     public bool RightPlayerTapToTempoActivated {
         get { return _rightPlayerTapToTempoActivated; }
@@ -114,7 +115,8 @@ public class TapToTempoHandler : Singleton<TapToTempoHandler> {
                 throw new ArgumentOutOfRangeException("playerToActivate", playerToActivate, null);
         }
         
-        StartCoroutine(HitMissedChecker());
+        if (_hitMissedChecker != null) StopCoroutine(_hitMissedChecker);
+        _hitMissedChecker = StartCoroutine(HitMissedChecker());
     }
 
     public void CheckForTapToTempoPrompt() {

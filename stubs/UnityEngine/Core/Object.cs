@@ -211,6 +211,8 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
 
         public void StopCoroutine(Coroutine routine) => Engine.StopCoroutine(this, routine, null);
+
+        public void StopAllCoroutines() => Engine.StopCoroutines(this);
     }
 
     public partial class ScriptableObject : Object
