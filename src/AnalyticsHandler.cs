@@ -466,14 +466,14 @@ public class AnalyticsHandler : Singleton<AnalyticsHandler>
 	{
 		AnalyticsEvent.ItemAcquired(AcquisitionType.Soft, GemsToCashContextString, amountOfCash, itemId,
 			Singleton<GameDataHandler>.Instance.PlayerData.Cash, CashKey);
-		var analyticEvent = new Parameter[4]
+		var analyticsParams = new Parameter[4]
 		{
 			new Parameter(AmountKey, amountOfCash.ToString()),
 			new Parameter(ItemIdKey, itemId),
 			new Parameter(BalanceKey, Singleton<GameDataHandler>.Instance.PlayerData.Cash),
 			new Parameter(ItemTypeKey, CashKey),
 		};
-		FirebaseAnalytics.LogEvent(GemsToCashBoughtString, analyticEvent);
+		FirebaseAnalytics.LogEvent(GemsToCashBoughtString, analyticsParams);
 		var customParameter = new Dictionary<string, object>
 		{
 			{ItemIdKey, itemId},

@@ -17,10 +17,10 @@ public class ClubMenu : Menu<ClubMenu>
 
     private void SetupButtons(int clubId)
     {
-        foreach (var savedGigDatum in Singleton<GigSetupHandler>.Instance.GetGigsByClubId(clubId))
+        foreach (var gigSetup in Singleton<GigSetupHandler>.Instance.GetGigsByClubId(clubId))
         {
             var buttonInstance = Instantiate(_buttonPrefab, _contentParent);
-            buttonInstance.GetComponent<ClubGigSelectionButtonScript>().SetupButton(savedGigDatum, _smileysRedShakeScript);
+            buttonInstance.GetComponent<ClubGigSelectionButtonScript>().SetupButton(gigSetup, _smileysRedShakeScript);
         }
     }
 

@@ -39,22 +39,22 @@ public class DancefloorHandler : Singleton<DancefloorHandler>
                 _dancingPivots = allPivots;
                 for (var step = 0; step < allPivots.Count; step++)
                 {
-                    var pivotsPosition = allPivots[step];
-                    var oneBulletList = new List<DancingSpotClass>();
+                    var pivot = allPivots[step];
+                    var groupSpots = new List<DancingSpotClass>();
                     for (int i = 0; i < allDancers[step].Count; i++)
                     {
                         var angle = i * 2 * Mathf.PI / allDancers[step].Count;
                         var xToAdd = Mathf.Sin(angle) * _dancerRadius;
                         var zToAdd = Mathf.Cos(angle) * _dancerRadius;
-                        var newPos = new Vector3(pivotsPosition.position.x + xToAdd, pivotsPosition.position.y,
-                            pivotsPosition.position.z + zToAdd);
-                        oneBulletList.Add(new DancingSpotClass
+                        var newPos = new Vector3(pivot.position.x + xToAdd, pivot.position.y,
+                            pivot.position.z + zToAdd);
+                        groupSpots.Add(new DancingSpotClass
                         {
                             DancingSpot = newPos,
                             Taken = false
                         });
                     }
-                    _danceSpots.Add(oneBulletList);
+                    _danceSpots.Add(groupSpots);
                 }
                 break;
             case DancerPositionTypes.Individual:

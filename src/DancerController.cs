@@ -51,12 +51,12 @@ public class DancerController : Singleton<DancerController>
     public void SpawnDancers()
     {
         GetSpawnpoints();
-        GigSetupSciptableObject gigData = GigInitials.Instance.GigSetup;
+        GigSetupSciptableObject gigSetup = GigInitials.Instance.GigSetup;
         List<Transform> shuffledSpawnPoints = _dancerSpawnPoints;
         SupportClass.Shuffle(shuffledSpawnPoints);
         Queue<Transform> spawnPoints = new Queue<Transform>(shuffledSpawnPoints);
         List<Dancer> dancers = new List<Dancer>();
-        foreach (Constants.DancerInit dancerInit in gigData.DancersWithColors)
+        foreach (Constants.DancerInit dancerInit in gigSetup.DancersWithColors)
         {
             for (int i = 0; i < dancerInit.Amount; i++)
             {
@@ -77,15 +77,15 @@ public class DancerController : Singleton<DancerController>
             }
         }
 
-        int colors = Enum.GetNames(typeof(Constants.RecordAndDancerColors)).Length;
-        for (int i = 0; i < gigData.RandomDancers; i++)
+        int colorCount = Enum.GetNames(typeof(Constants.RecordAndDancerColors)).Length;
+        for (int i = 0; i < gigSetup.RandomDancers; i++)
         {
             if(spawnPoints.Count <= 0)
             {
                 Debug.LogWarning("Not enough spawnPoints!!!");
                 break;
             }
-            Constants.RecordAndDancerColors dancerType = (Constants.RecordAndDancerColors) Random.Range(0, colors);
+            Constants.RecordAndDancerColors dancerType = (Constants.RecordAndDancerColors) Random.Range(0, colorCount);
             string dancerName = dancerType.ToString();
 
             Transform dancerSpawn = spawnPoints.Dequeue();
@@ -129,7 +129,7 @@ public class DancerController : Singleton<DancerController>
         DancefloorHandler.Instance.SetupDanceSpots(allLists);
 
 
-        _dancingDancersList = new int[colors];
+        _dancingDancersList = new int[colorCount];
     }
     public void AffectDancers(Constants.UpgradeableRecord recordData)
     {
@@ -173,7 +173,7 @@ public class DancerController : Singleton<DancerController>
         SupportClass.Shuffle(activeDancers);
         SupportClass.Shuffle(inactiveDancers);
 
-        Queue<Dancer> depletingQueue = new Queue<Dancer>(activeDancers);
+        Queue<Dancer> activeQueue = new Queue<Dancer>(activeDancers);
         Queue<Dancer> inActiveQueue = new Queue<Dancer>(inactiveDancers);
 
         float totalDancersCapacity = (RecordValues.Instance.GetRecordStats(recordData.Record).Reach + recordData.UpgradeMultipliers.ReachMultiplier * recordData.UpgradeData.Level) / 2.0f;
@@ -190,12 +190,12 @@ public class DancerController : Singleton<DancerController>
             {
                 break;
             }
-            if (depletingQueue.Count <= 0)
+            if (activeQueue.Count <= 0)
             {
                 break;
             }
             
-            Dancer dancer = depletingQueue.Dequeue();
+            Dancer dancer = activeQueue.Dequeue();
             dancer.AffectDancer(recordData);
             --inactiveDancersCapacity;
         }
@@ -221,12 +221,12 @@ public class DancerController : Singleton<DancerController>
             {
                 break;
             }
-            if (depletingQueue.Count <= 0)
+            if (activeQueue.Count <= 0)
             {
                 break;
             }
             
-            Dancer dancer = depletingQueue.Dequeue();
+            Dancer dancer = activeQueue.Dequeue();
             dancer.AffectDancer(recordData);
             --activeDancersCapacity;
         }

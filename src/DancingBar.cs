@@ -41,22 +41,22 @@ public class DancingBar : MonoBehaviour
 
     public void UpdateBars(float percentage)
     {
-        float currentPercentageToDoo = percentage * 10;
+        float barsLeftToShow = percentage * 10;
         foreach (GameObject bar in _bars)
         {
-            bool toBeginBooing = false;
-            if (currentPercentageToDoo >= 0.0f)
+            bool showBar = false;
+            if (barsLeftToShow >= 0.0f)
             {
-                toBeginBooing = true;
-                --currentPercentageToDoo;
+                showBar = true;
+                --barsLeftToShow;
             }
-            bar.SetActive(toBeginBooing);
+            bar.SetActive(showBar);
         }
         _myLayoutGroupToggler.ToggleLayoutGroup();
     }
-    public void SetupMyColor(Constants.RecordAndDancerColors colors)
+    public void SetupMyColor(Constants.RecordAndDancerColors color)
     {
-        Color neededColor = SupportClass.ResolveColor(colors);
+        Color neededColor = SupportClass.ResolveColor(color);
         foreach (GameObject bar in _bars)
         {
             bar.GetComponent<Image>().color = neededColor;

@@ -20,10 +20,10 @@ public class DancingBarHandler : Singleton<DancingBarHandler>
     private void GetDancingBars()
     {
         _dancingBars = GetComponentsInChildren<DancingBar>().ToList();
-        int colors = System.Enum.GetNames(typeof(Constants.RecordAndDancerColors)).Length;
+        int colorCount = System.Enum.GetNames(typeof(Constants.RecordAndDancerColors)).Length;
         for (int i = 0; i < _dancingBars.Count; i++)
         {
-            _dancingBars[i].SetupMyColor((Constants.RecordAndDancerColors) Mathf.Clamp(i,0,colors - 1));
+            _dancingBars[i].SetupMyColor((Constants.RecordAndDancerColors) Mathf.Clamp(i,0,colorCount - 1));
         }
     }
 

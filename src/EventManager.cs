@@ -56,11 +56,11 @@ public class EventManager : Singleton<EventManager>
 		}
 	}
 
-	public static void TriggerEvent (Events eventToListen)
+	public static void TriggerEvent (Events eventToTrigger)
 	{
 		UnityEvent unityEvent;
 		// Triggering an event that has never had a listener does nothing.
-		if (Instance._eventDictionary.TryGetValue(eventToListen, out unityEvent))
+		if (Instance._eventDictionary.TryGetValue(eventToTrigger, out unityEvent))
 		{
 			unityEvent.Invoke();
 		}

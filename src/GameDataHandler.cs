@@ -186,8 +186,8 @@ public class GameDataHandler : Singleton<GameDataHandler>
         var ownedList = new List<RecordScriptableObject>();
         var bankRecords = Singleton<RecordBank>.Instance.GetRecords();
 
-        ownedList.AddRange(bankRecords.SelectMany(t => _playerData.RecordIDs, (t, iD) => new { t, iD }).
-            Where(a => a.iD == a.t.RecordID).Select(a => a.t));
+        ownedList.AddRange(bankRecords.SelectMany(record => _playerData.RecordIDs, (record, ownedId) => new { record, ownedId }).
+            Where(pair => pair.ownedId == pair.record.RecordID).Select(pair => pair.record));
 
         return ownedList;
     }
@@ -588,8 +588,8 @@ public class GameDataHandler : Singleton<GameDataHandler>
             loadedBags.Add(new RecordScriptableObject[4]);
             for(var j= 0; j< _recordBags[i].Records.Length; j++)
             {
-                var saveData = _recordBags[i].Records[j];
-                if(saveData < 0)
+                var savedRecordId = _recordBags[i].Records[j];
+                if(savedRecordId < 0)
                 {
                     loadedBags[i][j] = null;
                     continue;
@@ -638,8 +638,8 @@ public class GameDataHandler : Singleton<GameDataHandler>
 
     public bool QueryTimerStarted(GigSetupSciptableObject gigSetupData)
     {
-        var timerData = _unlockTimerDatas.Exists(x => x.LevelId == gigSetupData.LevelId);
-        if (timerData) //Timer is Started
+        var timerStarted = _unlockTimerDatas.Exists(x => x.LevelId == gigSetupData.LevelId);
+        if (timerStarted) //Timer is Started
         {
             return true;
         }

@@ -195,8 +195,8 @@ public class HomeMenu : SimpleMenu<HomeMenu>
     {
         _activeSorting = sorting;
         var sorted = GameDataHandler.Instance.OwnedRecords();
-        var inBag = RecordBagSetup.Instance.GetRecordsInBags();
-        foreach (var collectionRecord in inBag)
+        var recordsInBags = RecordBagSetup.Instance.GetRecordsInBags();
+        foreach (var collectionRecord in recordsInBags)
         {
             sorted.Remove(collectionRecord);
         }

@@ -132,8 +132,8 @@ public class MapMenu : SimpleMenu<MapMenu> {
 	private void DrawAd() {
 		HideAdCar();
 
-		var tutorialFlagAd = GameDataHandler.Instance.IsTutorialStageCompleted(Constants.TutorialStages.Ad);
-		if (!tutorialFlagAd) {
+		var adTutorialCompleted = GameDataHandler.Instance.IsTutorialStageCompleted(Constants.TutorialStages.Ad);
+		if (!adTutorialCompleted) {
 			if (TutorialChecker.Instance != null) TutorialChecker.Instance.CheckTutorialStatusFor(Constants.TutorialStages.Ad); // start tutorial for ads
 			return;
 		}

@@ -15,7 +15,7 @@ public class RecordBagHandler : Singleton<RecordBagHandler> {
 
 	[SerializeField] private float _recordCooldownSeconds;
 	private bool _bagsDisabled;
-	private int _recordBagOpen = -1;
+	private int _openBagIndex = -1;
 	private ObjectFlasherScript[] _bagFlashers = new ObjectFlasherScript[0];
 
 	public float RecordCooldownSeconds {
@@ -79,7 +79,7 @@ public class RecordBagHandler : Singleton<RecordBagHandler> {
 	}
 
 	public void ToggleRecordBag(int bagIndex) {
-		if (_recordBagOpen == bagIndex) {
+		if (_openBagIndex == bagIndex) {
 			CloseRecordBag(bagIndex);
 		} else {
 			OpenRecordBag(bagIndex);
@@ -105,7 +105,7 @@ public class RecordBagHandler : Singleton<RecordBagHandler> {
 
 		AnalyticsHandler.Instance.RecordBagOpen();
 
-		_recordBagOpen = bagIndex;
+		_openBagIndex = bagIndex;
 
 		var amountBags = _recordsInBags.Count;
 		for (int i = 0; i < amountBags; i++) {
@@ -135,7 +135,7 @@ public class RecordBagHandler : Singleton<RecordBagHandler> {
 			return;
 		}
 
-		_recordBagOpen = -1;
+		_openBagIndex = -1;
 
 		CollectBackToBag(bagIndex);
 	}

@@ -94,8 +94,8 @@ public class RecordController : MonoBehaviour
         _recordLabelMeshRenderer.material = _recordData.Record.RecordLabelMaterial;
         _vinylMeshRenderer.material = _recordData.Record.VinylMaterial;
         
-        var tempColor = SupportClass.ResolveColor(_recordData.Record.RecordAndDancerColor);
-        var darkerColor = tempColor.Darken(30);
+        var recordColor = SupportClass.ResolveColor(_recordData.Record.RecordAndDancerColor);
+        var darkerColor = recordColor.Darken(30);
         _levelNumberOutline.effectColor = darkerColor;
         _levelTextOutline.effectColor = darkerColor;
         var darkestColor = darkerColor.Darken(20);
@@ -118,7 +118,7 @@ public class RecordController : MonoBehaviour
                 throw new ArgumentOutOfRangeException();
         }
 
-        _recordIconSpriteRenderer.color = tempColor;
+        _recordIconSpriteRenderer.color = recordColor;
 
         HideInfo();
     }

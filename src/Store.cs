@@ -106,10 +106,10 @@ public class Store : Singleton<Store>
     {
         var orderedRecords = _storeRecords.OrderBy(x => x.Stock).ToList();
         
-        foreach (var t in orderedRecords)
+        foreach (var storeRecord in orderedRecords)
         {
-            if (t.Stock > 0)
-                t.transform.SetSiblingIndex(0);
+            if (storeRecord.Stock > 0)
+                storeRecord.transform.SetSiblingIndex(0);
         }
     }
 

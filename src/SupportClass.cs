@@ -63,19 +63,19 @@ public static class SupportClass
         return (int)Math.Floor(i / 10.0d) * 10;
     }
     
-    public static Color Darken(this Color i, int percentage)
+    public static Color Darken(this Color color, int percentage)
     {
         
         percentage = Mathf.Clamp(percentage, 0, 100);
 
-        return Color.Lerp(i, Color.black, percentage / 100f);
+        return Color.Lerp(color, Color.black, percentage / 100f);
     }
     
-    public static Color Lighten(this Color i, int percentage)
+    public static Color Lighten(this Color color, int percentage)
     {
         percentage = Mathf.Clamp(percentage, 0, 100);
 
-        return Color.Lerp(i, Color.white, percentage / 100f);
+        return Color.Lerp(color, Color.white, percentage / 100f);
     }
 }
 

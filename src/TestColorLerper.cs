@@ -16,7 +16,7 @@ public class TestColorLerper : MonoBehaviour {
   }
   private void Update () {
 
-    float _lerpValue = Mathf.PingPong(Time.time, 2f) / 2f;
-    _myRenderer.material.color = Color.Lerp (_colorA, _colorB, _lerpValue);
+    float lerpValue = Mathf.PingPong(Time.time, 2f) / 2f;
+    _myRenderer.material.color = Color.Lerp (_colorA, _colorB, lerpValue);
   }
 }

@@ -16,7 +16,7 @@ public class TestMaterialLerper : MonoBehaviour {
 
   private void Update () {
 
-    float _lerpValue = Mathf.PingPong(Time.time, 2f) / 2f;
-    _myRenderer.material.Lerp (matA, matB, _lerpValue);
+    float lerpValue = Mathf.PingPong(Time.time, 2f) / 2f;
+    _myRenderer.material.Lerp (matA, matB, lerpValue);
   }
 }

@@ -486,7 +486,7 @@ public class TutorialMenu : Menu<TutorialMenu>
         WaitAndStartMethod(_waitForClick, EnableClickButton);
     }
 
-    private void BackFromFrameClick()
+    private void BackFromGigFrameClick()
     {
         DisableClickButton();
         _step++;
@@ -789,7 +789,7 @@ public class TutorialMenu : Menu<TutorialMenu>
                 break;
 
             case Constants.TutorialStages.BackFromGig:
-                BackFromFrameClick();
+                BackFromGigFrameClick();
                 break;
 
             case Constants.TutorialStages.BackFromStore:

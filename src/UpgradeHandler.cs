@@ -42,11 +42,11 @@ public class UpgradeHandler : Singleton<UpgradeHandler> {
         if(copiesOwned < copiesRequired)
             return false;
 
-        var newUpgradeData = recordToUpgrade.UpgradeData;
-        newUpgradeData.Level++;
-        newUpgradeData.OwnedCopies -= copiesRequired;
+        var upgradeData = recordToUpgrade.UpgradeData;
+        upgradeData.Level++;
+        upgradeData.OwnedCopies -= copiesRequired;
 
-        GameDataHandler.Instance.SaveUpgrade(newUpgradeData);
+        GameDataHandler.Instance.SaveUpgrade(upgradeData);
         return true;
     }
 }

@@ -138,10 +138,10 @@ public class WaveformHandler : Singleton<WaveformHandler>
           _rightMusicSampleLength = Singleton<MusicController>.Instance.RightKoreographer.GetMusicSampleLength ();
           WavePosMultiplierRight = 0f;
 
-          _rightWaveforms.ForEach (i =>
+          _rightWaveforms.ForEach (waveform =>
           {
-            i.gameObject.SetActive (true);
-            i.GetComponent<SingleWaveform> ().SetColor (color);
+            waveform.gameObject.SetActive (true);
+            waveform.GetComponent<SingleWaveform> ().SetColor (color);
           });
         }
         else
@@ -156,10 +156,10 @@ public class WaveformHandler : Singleton<WaveformHandler>
           _leftMusicSampleLength = Singleton<MusicController>.Instance.LeftKoreographer.GetMusicSampleLength ();
           WavePosMultiplierLeft = 0f;
 
-          _leftWaveforms.ForEach (i =>
+          _leftWaveforms.ForEach (waveform =>
           {
-            i.gameObject.SetActive (true);
-            i.GetComponent<SingleWaveform> ().SetColor (color);
+            waveform.gameObject.SetActive (true);
+            waveform.GetComponent<SingleWaveform> ().SetColor (color);
           });
         }
         else
@@ -213,10 +213,10 @@ public class WaveformHandler : Singleton<WaveformHandler>
     switch (playerSide)
     {
       case Constants.LeftRight.Right:
-        _rightWaveforms.ForEach (i => i.gameObject.SetActive (false));
+        _rightWaveforms.ForEach (waveform => waveform.gameObject.SetActive (false));
         break;
       case Constants.LeftRight.Left:
-        _leftWaveforms.ForEach (i => i.gameObject.SetActive (false));
+        _leftWaveforms.ForEach (waveform => waveform.gameObject.SetActive (false));
         break;
       default:
         throw new System.ArgumentOutOfRangeException ("playerSide", playerSide, null);
