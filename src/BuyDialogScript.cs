@@ -29,7 +29,7 @@ public class BuyDialogScript : MonoBehaviour {
 
 	private BundleStoreItem _bundleStoreItem;
 
-	private GameObject _myStoreItemGameobject = null;
+	private GameObject _myStoreItemGameObject = null;
 
 	public StoreItemScriptableObject StoreItemToBuy {
 		get {
@@ -42,20 +42,20 @@ public class BuyDialogScript : MonoBehaviour {
 		this._storeItemToBuy = storeItemToBuy;
 		if(this._storeItemToBuy.StoreItemType == Constants.StoreItemTypes.BundleIAP)
 		{
-			this._myStoreItemGameobject = GameObject.Instantiate(this._bundleItemPrefab, this._itemPlace);
-			this._bundleStoreItem = _myStoreItemGameobject.GetComponent<BundleStoreItem>();
+			this._myStoreItemGameObject = GameObject.Instantiate(this._bundleItemPrefab, this._itemPlace);
+			this._bundleStoreItem = _myStoreItemGameObject.GetComponent<BundleStoreItem>();
 			this._bundleStoreItem.SetupBundleItem(this._storeItemToBuy as StoreItemBundleScriptableObject, false);
 		}
 		else 
 		{
-			this._myStoreItemGameobject = GameObject.Instantiate(this._dialogItemPrefab, this._itemPlace);
-			this._uiStoreItem = _myStoreItemGameobject.GetComponent<StoreItem>();
+			this._myStoreItemGameObject = GameObject.Instantiate(this._dialogItemPrefab, this._itemPlace);
+			this._uiStoreItem = _myStoreItemGameObject.GetComponent<StoreItem>();
 			this._uiStoreItem.SetupStoreItem(this._storeItemToBuy, false);
 			this._uiStoreItem.SetupStock(stockCount);
 			this._questionText.text = (this._storeItemToBuy.StoreItemType == Constants.StoreItemTypes.Freebie ? this._adQuestion : this._buyQuestion);
 		}
 
-		this._myStoreItemGameobject.transform.SetSiblingIndex(0);
+		this._myStoreItemGameObject.transform.SetSiblingIndex(0);
 		this.gameObject.SetActive(true);
 	}
 
@@ -80,8 +80,8 @@ public class BuyDialogScript : MonoBehaviour {
 	this._storeItemToBuy = null;
 
 	// remove dialog instance first 
-	GameObject.Destroy(this._myStoreItemGameobject);
-	this._myStoreItemGameobject = null;
+	GameObject.Destroy(this._myStoreItemGameObject);
+	this._myStoreItemGameObject = null;
 
 	this.gameObject.SetActive(false);
 }

@@ -54,7 +54,7 @@ public class ClubGigSelectionButtonScript : MonoBehaviour
         _smileysHandler.SetupSmileys(amountOfStars, _myGigSetup.StarRequirements.Length - 1);
         
         // LOCK GIGS
-        if (_myGigSetup.StarsToUnlock > Singleton<GameDataHandler>.Instance.GetOwnedStartForClubId(_myGigSetup.ClubId))
+        if (_myGigSetup.StarsToUnlock > Singleton<GameDataHandler>.Instance.GetOwnedStarsForClubId(_myGigSetup.ClubId))
         {
             _lockOverlay.SetActive(true);
             _starsNeededText.text = "x " + _myGigSetup.StarsToUnlock;
@@ -116,7 +116,7 @@ public class ClubGigSelectionButtonScript : MonoBehaviour
 
     public void ButtonClicked()
     {
-        if (_myGigSetup.StarsToUnlock <= Singleton<GameDataHandler>.Instance.GetOwnedStartForClubId(_myGigSetup.ClubId))
+        if (_myGigSetup.StarsToUnlock <= Singleton<GameDataHandler>.Instance.GetOwnedStarsForClubId(_myGigSetup.ClubId))
         {
             if (Singleton<GameDataHandler>.Instance.QueryUnlocked(_myGigSetup))
             {

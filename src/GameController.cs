@@ -1324,11 +1324,11 @@ public class GameController : Singleton<GameController>
     /// </summary>
     private void RegisterKoreographyEvents()
     {
-        StartCoroutine(WaitForKorerapherInit());
+        StartCoroutine(WaitForKoreographerInit());
     }
 
 
-    private IEnumerator WaitForKorerapherInit()
+    private IEnumerator WaitForKoreographerInit()
     {
         while (Singleton<MusicController>.Instance == null)
         {

@@ -412,7 +412,7 @@ public class GameDataHandler : Singleton<GameDataHandler>
             }
         }
 
-        var ownedStars = GetOwnedStartForClubId(currentClubId);
+        var ownedStars = GetOwnedStarsForClubId(currentClubId);
 
         foreach (var gigSetupSciptableObject in allGigSetups)
         {
@@ -677,7 +677,7 @@ public class GameDataHandler : Singleton<GameDataHandler>
         SaveData();
     }
 
-    public void SetTutorialStegeCompleted(Constants.TutorialStages stageCompleted)
+    public void SetTutorialStageCompleted(Constants.TutorialStages stageCompleted)
     {
         if(!_tutorialStagesDone.Contains((int)stageCompleted))
         {
@@ -695,7 +695,7 @@ public class GameDataHandler : Singleton<GameDataHandler>
         return _gigDatas.Sum(gigData => gigData.Stars);
     }
 
-    public int GetOwnedStartForClubId(int clubId)
+    public int GetOwnedStarsForClubId(int clubId)
     {
         var returnValue = 0;
         foreach (var gigData in _gigDatas)

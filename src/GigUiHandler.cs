@@ -12,8 +12,8 @@ public class GigUiHandler : Singleton<GigUiHandler>
     [SerializeField] private Text _scoreMultiplierText;
     [SerializeField] private RedShakeScript _scoringRedShake;
 
-    private string _tempUpPromtText = string.Empty;
-    private string _tempMiddlePromtText = string.Empty;
+    private string _tempUpPromptText = string.Empty;
+    private string _tempMiddlePromptText = string.Empty;
     private string _tempTimerString = string.Empty;
     private string _tempScoreString = string.Empty;
     private string _tempMultiplierString = string.Empty;
@@ -45,7 +45,7 @@ public class GigUiHandler : Singleton<GigUiHandler>
             _middlePromptAnimator.SetTrigger("Show");
         }
         
-        if (stringToShow == _tempMiddlePromtText)
+        if (stringToShow == _tempMiddlePromptText)
         {
             return;
         }
@@ -55,7 +55,7 @@ public class GigUiHandler : Singleton<GigUiHandler>
             _middlePromptText.text = stringToShow;
         }
 
-        _tempMiddlePromtText = stringToShow;
+        _tempMiddlePromptText = stringToShow;
     }
 
     public void SetUpPromptText(string stringToShow)
@@ -70,7 +70,7 @@ public class GigUiHandler : Singleton<GigUiHandler>
             _upPromptAnimator.SetTrigger("Show");
         }
 
-        if (stringToShow == _tempUpPromtText)
+        if (stringToShow == _tempUpPromptText)
         {
             return;
         }
@@ -80,7 +80,7 @@ public class GigUiHandler : Singleton<GigUiHandler>
             _upPromptText.text = stringToShow;
         }
 
-        _tempUpPromtText = stringToShow;
+        _tempUpPromptText = stringToShow;
     }
 
     public void ClickOnPauseButton()

@@ -94,10 +94,10 @@ public class HomeMenu : SimpleMenu<HomeMenu>
         _mainScrollSnap.ChangePage((int) Pages.RecordBag);
     }
 
-    public void MoveBackground(Vector2 srollValue)
+    public void MoveBackground(Vector2 scrollValue)
     {
         _backgroundTransform.anchoredPosition =
-            new Vector2((1 - srollValue.x) * _bgRightSideMax, _backgroundTransform.anchoredPosition.y);
+            new Vector2((1 - scrollValue.x) * _bgRightSideMax, _backgroundTransform.anchoredPosition.y);
     }
 
     public override void OnBackPressed()

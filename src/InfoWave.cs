@@ -13,7 +13,7 @@ public class InfoWave : MonoBehaviour
         GetInfoBeats();
         if (_turnOfLayout)
         {
-            StartCoroutine(TurnOfLayoutGroup());
+            StartCoroutine(TurnOffLayoutGroup());
         }
     }
 
@@ -51,7 +51,7 @@ public class InfoWave : MonoBehaviour
         }
     }
 
-    private IEnumerator TurnOfLayoutGroup()
+    private IEnumerator TurnOffLayoutGroup()
     {
         yield return new WaitForEndOfFrame();
         GetComponent<LayoutGroup>().enabled = false;

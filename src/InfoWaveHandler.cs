@@ -59,7 +59,7 @@ public class InfoWaveHandler : Singleton<InfoWaveHandler>
                 throw new ArgumentOutOfRangeException();
         }
         
-        if (Mathf.Abs(_wavePosPercentage - _waveTempPercentage) < WaveformHandler.PercetageTreshhold) { return; }
+        if (Mathf.Abs(_wavePosPercentage - _waveTempPercentage) < WaveformHandler.PercentageThreshold) { return; }
         _waveTempPercentage = _wavePosPercentage;
 
         var moveDistance = _lineLength + (_lineLength * _wavePosPercentage);

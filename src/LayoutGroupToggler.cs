@@ -7,11 +7,11 @@ using UnityEngine.UI;
 public class LayoutGroupToggler : MonoBehaviour {
 
 	void Start() {
-		StartCoroutine(TurnOfLayoutGroup());
+		StartCoroutine(TurnOffLayoutGroup());
 	}
 
 	// Using coroutine to make sure layout group happens first, at least one frame
-	private System.Collections.IEnumerator TurnOfLayoutGroup() {
+	private System.Collections.IEnumerator TurnOffLayoutGroup() {
 		yield return new WaitForEndOfFrame();
 		GetComponent<LayoutGroup>().enabled = false;
 	}

@@ -28,8 +28,8 @@ public class RotateTowardsCameraScript : MonoBehaviour
         _tempCamPosition = _camToFaceTransform.position;
         _tempDancerPosition = _thisTransform.position;
 
-        Vector3 relativeVectorOthCam = _tempCamPosition - _thisTransform.position;
-        relativeVectorOthCam.y = 0;
-        _thisTransform.rotation = Quaternion.LookRotation(relativeVectorOthCam);
+        Vector3 relativeVectorToCam = _tempCamPosition - _thisTransform.position;
+        relativeVectorToCam.y = 0;
+        _thisTransform.rotation = Quaternion.LookRotation(relativeVectorToCam);
     }
 }

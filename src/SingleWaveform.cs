@@ -13,7 +13,7 @@ public class SingleWaveform : MonoBehaviour
     private void Start()
     {
         if (_turnOfLayout)
-            StartCoroutine(TurnOfLayoutGroup());
+            StartCoroutine(TurnOffLayoutGroup());
     }
 
     public void SetColor(Color color)
@@ -33,7 +33,7 @@ public class SingleWaveform : MonoBehaviour
         }
     }
 
-    private IEnumerator TurnOfLayoutGroup()
+    private IEnumerator TurnOffLayoutGroup()
     {
         yield return new WaitForEndOfFrame();
 

@@ -196,10 +196,10 @@ public class TapToTempoHandler : Singleton<TapToTempoHandler> {
             return;
         }
         
-        CheckHitted();
+        CheckHit();
     }
 
-    private void TapToTempoSuccesful() {
+    private void TapToTempoSuccessful() {
         Singleton<GigUiHandler>.Instance.SetMiddlePromptText(_tapToTempoSuccessString);
         
         if (_rightPlayerTapToTempoActivated) {
@@ -261,7 +261,7 @@ public class TapToTempoHandler : Singleton<TapToTempoHandler> {
         _audioDelaySamples = GetAudioDelayInSamples(koreographer);
     }
 
-    private void CheckHitted() {
+    private void CheckHit() {
         var koreographer = Singleton<GameController>.Instance.GetMainPlayerKoreographer();
         if (koreographer == null) {
             return;
@@ -295,7 +295,7 @@ public class TapToTempoHandler : Singleton<TapToTempoHandler> {
         }
 
         if (_hitIndex >= 4) {
-            TapToTempoSuccesful();
+            TapToTempoSuccessful();
         }
         else {
             Singleton<GigUiHandler>.Instance.SetMiddlePromptText(_hitIndex.ToString());

@@ -180,7 +180,7 @@ public class TutorialMenu : Menu<TutorialMenu>
 
     private void StartTutorialGig()
     {
-        GameDataHandler.Instance.SetTutorialStegeCompleted(_currentStage);
+        GameDataHandler.Instance.SetTutorialStageCompleted(_currentStage);
         GigSetupHandler.Instance.StartTutorialGig();
     }
 
@@ -308,7 +308,7 @@ public class TutorialMenu : Menu<TutorialMenu>
                 RecordBagHandler.Instance.EnableClickOnBags();
                 _managerParent.SetActive(false);
                 GameController.Instance.EndTutorialMode();
-                GameDataHandler.Instance.SetTutorialStegeCompleted(Constants.TutorialStages.Gig);
+                GameDataHandler.Instance.SetTutorialStageCompleted(Constants.TutorialStages.Gig);
                 break;
 
             case 18:
@@ -474,7 +474,7 @@ public class TutorialMenu : Menu<TutorialMenu>
                 break;
 
             case 5:
-                GameDataHandler.Instance.SetTutorialStegeCompleted(Constants.TutorialStages.BackFromGig);
+                GameDataHandler.Instance.SetTutorialStageCompleted(Constants.TutorialStages.BackFromGig);
                 Hide();
                 SimpleMenu<StoreMenu>.Show();
                 return;
@@ -508,7 +508,7 @@ public class TutorialMenu : Menu<TutorialMenu>
                 break;
 
             case 1:
-                GameDataHandler.Instance.SetTutorialStegeCompleted(Constants.TutorialStages.Store);
+                GameDataHandler.Instance.SetTutorialStageCompleted(Constants.TutorialStages.Store);
                 Hide();
                 break;
 
@@ -539,7 +539,7 @@ public class TutorialMenu : Menu<TutorialMenu>
     {
         DisableClickButton();
         AnalyticsHandler.Instance.TutorialEvent(_currentStage, 1);
-        GameDataHandler.Instance.SetTutorialStegeCompleted(Constants.TutorialStages.BackFromStore);
+        GameDataHandler.Instance.SetTutorialStageCompleted(Constants.TutorialStages.BackFromStore);
         StartTutorialStage(Constants.TutorialStages.Ad);
     }
 
@@ -566,7 +566,7 @@ public class TutorialMenu : Menu<TutorialMenu>
                 break;
 
             case 3:
-                GameDataHandler.Instance.SetTutorialStegeCompleted(_currentStage);
+                GameDataHandler.Instance.SetTutorialStageCompleted(_currentStage);
                 Hide();
                 return;
 
@@ -603,7 +603,7 @@ public class TutorialMenu : Menu<TutorialMenu>
                 break;
 
             case 2:
-                GameDataHandler.Instance.SetTutorialStegeCompleted(_currentStage);
+                GameDataHandler.Instance.SetTutorialStageCompleted(_currentStage);
                 Hide();
                 return;
 
@@ -643,7 +643,7 @@ public class TutorialMenu : Menu<TutorialMenu>
                 break;
 
             case 3:
-                GameDataHandler.Instance.SetTutorialStegeCompleted(_currentStage);
+                GameDataHandler.Instance.SetTutorialStageCompleted(_currentStage);
                 Hide();
                 return;
 
@@ -681,7 +681,7 @@ public class TutorialMenu : Menu<TutorialMenu>
                 break;
 
             case 2:
-                GameDataHandler.Instance.SetTutorialStegeCompleted(_currentStage);
+                GameDataHandler.Instance.SetTutorialStageCompleted(_currentStage);
                 Hide();
                 return;
 
@@ -736,19 +736,19 @@ public class TutorialMenu : Menu<TutorialMenu>
 
     private delegate void DelegateMethod();
 
-    private void WaitAndStartMethod(float secondsToWait, DelegateMethod method, bool stopIntented = false)
+    private void WaitAndStartMethod(float secondsToWait, DelegateMethod method, bool stopIntended = false)
     {
-        if(stopIntented)
+        if(stopIntended)
             _coroutine = StartCoroutine(EnumeratorWaitAndStartMethod(secondsToWait, method, true));
         else
             StartCoroutine(EnumeratorWaitAndStartMethod(secondsToWait, method));
     }
 
-    private IEnumerator EnumeratorWaitAndStartMethod(float secondsToWait, DelegateMethod method, bool stopIntented = false)
+    private IEnumerator EnumeratorWaitAndStartMethod(float secondsToWait, DelegateMethod method, bool stopIntended = false)
     {
         yield return new WaitForSecondsRealtime(secondsToWait);
         method();
-        if(stopIntented)
+        if(stopIntended)
             _coroutine = null;
         yield return null;
     }

@@ -57,7 +57,7 @@ public class UpdateTextElement : MonoBehaviour {
                 break;
 
             case TextFieldType.Smileys:
-                _myText.text = GameDataHandler.Instance.GetOwnedStartForClubId(TextDataUpdater.Instance.LastOpenedClubId).ToString();
+                _myText.text = GameDataHandler.Instance.GetOwnedStarsForClubId(TextDataUpdater.Instance.LastOpenedClubId).ToString();
                 break;
 
             default:

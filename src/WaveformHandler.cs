@@ -54,12 +54,12 @@ public class WaveformHandler : Singleton<WaveformHandler>
   /// With a threshold of zero, a strip is repositioned whenever its percentage differs at all from
   /// the last one applied.
   /// </summary>
-  private const float _percetageTreshhold = 0.0f;
-  public static float PercetageTreshhold
+  private const float _percentageThreshold = 0.0f;
+  public static float PercentageThreshold
   {
     get
     {
-      return _percetageTreshhold;
+      return _percentageThreshold;
     }
   }
 	
@@ -240,7 +240,7 @@ public class WaveformHandler : Singleton<WaveformHandler>
     {
       _leftWavePosPercentage =
         (float) Singleton<MusicController>.Instance.LeftKoreographer.GetMusicSampleTime () / _leftMusicSampleLength;
-      if (Mathf.Abs (_leftWavePosPercentage - _leftTempPercentage) > PercetageTreshhold)
+      if (Mathf.Abs (_leftWavePosPercentage - _leftTempPercentage) > PercentageThreshold)
       {
         _leftTempPercentage = _leftWavePosPercentage;
         // Example: with width 400, multiplier 1 and progress 0.25, leftPos = 400 + 100 = 500, so x
@@ -253,7 +253,7 @@ public class WaveformHandler : Singleton<WaveformHandler>
     {
       _rightWavePosPercentage =
         (float) Singleton<MusicController>.Instance.RightKoreographer.GetMusicSampleTime () / _rightMusicSampleLength;
-      if (Mathf.Abs (_rightWavePosPercentage - _rightTempPercentage) > PercetageTreshhold)
+      if (Mathf.Abs (_rightWavePosPercentage - _rightTempPercentage) > PercentageThreshold)
       {
         _rightTempPercentage = _rightWavePosPercentage;
         var rightPos = WavePosMultiplierRight * _waveWidth + _waveWidth * _rightWavePosPercentage;
