@@ -61,10 +61,10 @@ public class ClubGigSelectionButtonScript : MonoBehaviour
         }
         else if (gigSetup.HoursToUnlock > 0)
         {
-            if (Singleton<GameDataHandler>.Instance.QueryUnlocked(_myGigSetup) == false)
+            if (!Singleton<GameDataHandler>.Instance.QueryUnlocked(_myGigSetup))
             {
                 _timerOverlay.SetActive(true);
-                if (Singleton<GameDataHandler>.Instance.QueryTimerStarted(_myGigSetup) == false)
+                if (!Singleton<GameDataHandler>.Instance.QueryTimerStarted(_myGigSetup))
                 {
                     _timerDialogText.text = "CLICK HERE TO START UNLOCKING!";
                 }
@@ -95,7 +95,7 @@ public class ClubGigSelectionButtonScript : MonoBehaviour
 
         var timePassed = Singleton<GameDataHandler>.Instance.GetTimerTimeSpan(_myGigSetup);
 
-        if (Singleton<GameDataHandler>.Instance.QueryUnlocked(_myGigSetup) == true)
+        if (Singleton<GameDataHandler>.Instance.QueryUnlocked(_myGigSetup))
         {
             UnlockTimedButton();
         }

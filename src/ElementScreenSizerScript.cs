@@ -5,7 +5,6 @@ public class ElementScreenSizerScript : MonoBehaviour
 {
     private void Start()
     {
-        LayoutElement le = GetComponent<LayoutElement>();
-        le.preferredWidth = Screen.width;
+        GetComponent<LayoutElement>().preferredWidth = Screen.width;
     }
 }

@@ -1077,10 +1077,10 @@ public class GameController : Singleton<GameController>
         if (_gigDurationTimeSpan.Subtract(_gigCurrentDuration).TotalSeconds > 5d)
             return;
         
-        if (_tempEndingSeconds == Mathf.CeilToInt((float)(int)_gigDurationTimeSpan.Subtract(_gigCurrentDuration).TotalSeconds) + 1)
+        if (_tempEndingSeconds == Mathf.CeilToInt((int)_gigDurationTimeSpan.Subtract(_gigCurrentDuration).TotalSeconds) + 1)
             return;
 
-        _tempEndingSeconds = Mathf.CeilToInt((float)(int)_gigDurationTimeSpan.Subtract(_gigCurrentDuration).TotalSeconds)+1;
+        _tempEndingSeconds = Mathf.CeilToInt((int)_gigDurationTimeSpan.Subtract(_gigCurrentDuration).TotalSeconds)+1;
 
         Singleton<GigUiHandler>.Instance.SetUpPromptText(_tempEndingSeconds.ToString());
     }
@@ -1295,8 +1295,7 @@ public class GameController : Singleton<GameController>
     /// <returns></returns>
     private static int GetCashFromScore(int score)
     {
-        var cash = score / 100;
-        return cash;
+        return score / 100;
     }
 
     #endregion

@@ -222,9 +222,7 @@ public class HomeMenu : SimpleMenu<HomeMenu>
 
     private List<RecordScriptableObject> SortByColor(List<RecordScriptableObject> collection)
     {
-        collection = collection.OrderBy(x => x.RecordAndDancerColor).ToList();
-
-        return collection;
+        return collection.OrderBy(x => x.RecordAndDancerColor).ToList();
     }
 
     private List<RecordScriptableObject> SortByRarity(List<RecordScriptableObject> collection)
@@ -237,9 +235,7 @@ public class HomeMenu : SimpleMenu<HomeMenu>
 
     private List<RecordScriptableObject> SortByArtist(List<RecordScriptableObject> collection)
     {
-        collection = collection.OrderBy(x => x.Artist).ToList();
-
-        return collection;
+        return collection.OrderBy(x => x.Artist).ToList();
     }
 
     private void RefreshCollection()

@@ -89,7 +89,7 @@ public class MusicController : Singleton<MusicController> {
 				myPlayer = Constants.MainPlayer.Left;
 				break;
 			default:
-				throw new ArgumentOutOfRangeException("rightOrLeft", rightOrLeft, null);
+				throw new ArgumentOutOfRangeException(nameof(rightOrLeft), rightOrLeft, null);
 		}
 
 		if (musicPlayer == null || musicPlayer.IsPlaying) {
@@ -122,7 +122,7 @@ public class MusicController : Singleton<MusicController> {
 					playMeAgain = PlayAgainLeft;
 					break;
 				default:
-					throw new ArgumentOutOfRangeException("rightOrLeft", rightOrLeft, null);
+					throw new ArgumentOutOfRangeException(nameof(rightOrLeft), rightOrLeft, null);
 			}
 
 			// Advance index
@@ -178,7 +178,7 @@ public class MusicController : Singleton<MusicController> {
 					PlayAgainLeft = playMeAgain;
 					break;
 				default:
-					throw new ArgumentOutOfRangeException("rightOrLeft", rightOrLeft, null);
+					throw new ArgumentOutOfRangeException(nameof(rightOrLeft), rightOrLeft, null);
 			}
 
 			// Continue and finish
@@ -217,7 +217,7 @@ public class MusicController : Singleton<MusicController> {
 				LeftVinylPlayerRecordData = null;
 				break;
 			default:
-				throw new ArgumentOutOfRangeException("rightOrLeft", rightOrLeft, null);
+				throw new ArgumentOutOfRangeException(nameof(rightOrLeft), rightOrLeft, null);
 		}
 
 		AnalyticsHandler.Instance.IntroLooped(introLooped);

@@ -233,9 +233,7 @@ public class RecordController : MonoBehaviour
 
         if (Camera.main != null)
         {
-            Vector3 tempVector3 = Camera.main.ScreenToWorldPoint(curPosition);
-
-            _vinylTransform.position = tempVector3;
+            _vinylTransform.position = Camera.main.ScreenToWorldPoint(curPosition);
         }
     }
 

@@ -395,7 +395,7 @@ public class Store : Singleton<Store>
         var endOfTimer =
             new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day).AddDays(1).AddMinutes(-1);
         var timeSpan = endOfTimer - DateTime.Now;
-        _headerText.text = "New stock in: " + SupportClass.GetTimeHoursMinutesAsString(timeSpan);
+        _headerText.text = "New stock in: " + timeSpan.GetTimeHoursMinutesAsString();
     }
 
     public void OnClickRestockButton()

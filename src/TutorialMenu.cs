@@ -356,11 +356,11 @@ public class TutorialMenu : Menu<TutorialMenu>
                     break;
                 
                 case Constants.MainPlayer.Right:
-                    sameColor = color == MusicController.Instance.RightVinylPlayerRecordData.Record.RecordAndDancerColor ? true : false;
+                    sameColor = color == MusicController.Instance.RightVinylPlayerRecordData.Record.RecordAndDancerColor;
                     break;
                 
                 case Constants.MainPlayer.Left:
-                    sameColor = color == MusicController.Instance.LeftVinylPlayerRecordData.Record.RecordAndDancerColor ? true : false;
+                    sameColor = color == MusicController.Instance.LeftVinylPlayerRecordData.Record.RecordAndDancerColor;
                     break;
                 
                 default:
