@@ -32,7 +32,7 @@ public class BeatPulserScript : MonoBehaviour
 			_pulseAnimator = GetComponent<Animator>();
 		}
 		KoreographerToListen = GameController.Instance.GetMainPlayerKoreographer();
-		KoreographerToListen.RegisterForEvents("TempoTrack", Pulse);
+		KoreographerToListen.RegisterForEvents(Constants.KoreographyEventToListen, Pulse);
 	}
 
 	void Pulse(KoreographyEvent koreographyEvent)

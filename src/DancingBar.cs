@@ -36,7 +36,7 @@ public class DancingBar : MonoBehaviour
 
     public void Bounce(KoreographyEvent koreographyEvent)
     {
-        if(_anim.isActiveAndEnabled) _anim.SetTrigger("Bounce");
+        if(_anim.isActiveAndEnabled) _anim.SetTrigger(Constants.TriggerStringDancingBarBounce);
     }
 
     public void UpdateBars(float percentage)

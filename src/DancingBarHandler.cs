@@ -49,7 +49,7 @@ public class DancingBarHandler : Singleton<DancingBarHandler>
         _koreographerToListen = nextKoreographer;
         foreach (DancingBar dancingBar in _dancingBars)
         {
-            _koreographerToListen.RegisterForEvents("TempoTrack", dancingBar.Bounce);
+            _koreographerToListen.RegisterForEvents(Constants.KoreographyEventToListen, dancingBar.Bounce);
         }
     }
 

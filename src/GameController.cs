@@ -1146,7 +1146,7 @@ public class GameController : Singleton<GameController>
         Time.timeScale = 1f;
         Singleton<GameDataHandler>.Instance.SaveGig(Singleton<GigInitials>.Instance.GigSetup.FameFromStars[0],
             Singleton<GigInitials>.Instance.GigSetup.CashFromStars[0], null);
-        Singleton<SceneLoader>.Instance.LoadScene(0);
+        Singleton<SceneLoader>.Instance.LoadScene(Constants.SceneIndexes.MainMenu);
     }
     
     

@@ -56,7 +56,7 @@ public class GigEndingMenu : SimpleMenu<GigEndingMenu>
         var timer = 0f;
         while (_canvasGroup.alpha < 1)
         {
-            timer += Time.deltaTime / 4f;
+            timer += Time.deltaTime / Constants.GigEndFadeSeconds;
             _canvasGroup.alpha = Mathf.Lerp(0, 1, timer);
             yield return null;
         }

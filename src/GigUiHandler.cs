@@ -42,7 +42,7 @@ public class GigUiHandler : Singleton<GigUiHandler>
         
         if (_middlePromptAnimator != null)
         {
-            _middlePromptAnimator.SetTrigger("Show");
+            _middlePromptAnimator.SetTrigger(Constants.UiMiddleTextAnimatorShow);
         }
         
         if (stringToShow == _tempMiddlePromptText)

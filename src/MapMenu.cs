@@ -14,7 +14,7 @@ public class MapMenu : SimpleMenu<MapMenu> {
 	[Header("ADs Related")]
 	[SerializeField] public GameObject _adCar;
 	[SerializeField] public GameObject _adDrone;
-	[SerializeField] [Range(0, 100)] private int _adOfferChancePercentage;
+	[SerializeField] [Range(0, Constants.MaxPercentage)] private int _adOfferChancePercentage;
 	public Animator _adDroneAnimator;
 
 	[Header("Promo Package")]
@@ -138,7 +138,7 @@ public class MapMenu : SimpleMenu<MapMenu> {
 			return;
 		}
 
-		if (UnityEngine.Random.Range(0, 100) < _adOfferChancePercentage) {
+		if (UnityEngine.Random.Range(0, Constants.MaxPercentage) < _adOfferChancePercentage) {
 			_adCar.SetActive(true);
 			AnalyticsHandler.Instance.AdOffered(rewarded: AdsManager.Instance.IsAdRewarded(), network: AdsManager.Instance.CurrentAdvertisingNetwork, placementId: AdsManager.Instance.PlacementId.ToString(), adSource: AnalyticsHandler.AdSource.Car);
 		}

@@ -48,9 +48,9 @@ public static class SupportClass
         switch (recordType)
         {
             case Constants.RecordTypes.Club:
-                return "Those who know it - will love it!\nGets less people on the dancefloor - but they stay longer.";
+                return Constants.DescriptionClubRecord;
             case Constants.RecordTypes.Radio:
-                return "Lots of people like the radio hits and will join the dancefloor, but only for a brief time.";
+                return Constants.DescriptionRadioRecord;
             case Constants.RecordTypes.Crossover:
                 return string.Empty;
             default:
@@ -66,14 +66,14 @@ public static class SupportClass
     public static Color Darken(this Color color, int percentage)
     {
         
-        percentage = Mathf.Clamp(percentage, 0, 100);
+        percentage = Mathf.Clamp(percentage, 0, Constants.MaxPercentage);
 
         return Color.Lerp(color, Color.black, percentage / 100f);
     }
     
     public static Color Lighten(this Color color, int percentage)
     {
-        percentage = Mathf.Clamp(percentage, 0, 100);
+        percentage = Mathf.Clamp(percentage, 0, Constants.MaxPercentage);
 
         return Color.Lerp(color, Color.white, percentage / 100f);
     }

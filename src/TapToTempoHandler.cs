@@ -37,7 +37,7 @@ public class TapToTempoHandler : Singleton<TapToTempoHandler> {
     [SerializeField]
     private int _beatCountToPromptTtt = 4;
     [SerializeField]
-    [Range(0, 100)]
+    [Range(0, Constants.MaxPercentage)]
     private int _hitWindowPercentage = 30;
     private int _hitWindow = 10000;
 
@@ -366,7 +366,7 @@ public class TapToTempoHandler : Singleton<TapToTempoHandler> {
     }
 
     public void SetHitWindowPercentage(int percentage) {
-        _hitWindowPercentage = Mathf.Clamp(percentage, 0, 100);
+        _hitWindowPercentage = Mathf.Clamp(percentage, 0, Constants.MaxPercentage);
         CalculateHitWindow();
     }
 }

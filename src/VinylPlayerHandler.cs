@@ -38,12 +38,12 @@ public class VinylPlayerHandler : MonoBehaviour
     // set the right shader on our new disc THEN play
     VinylMeshRenderer.material = recordData.Record.VinylMaterial;
 
-    _vinylPlayerAnimator.SetTrigger ("PlayVinyl");
+    _vinylPlayerAnimator.SetTrigger (Constants.VinylplayeranimatorPlay);
   }
 
   public void StopPlayAnimation ()
   {
-    _vinylPlayerAnimator.SetTrigger ("StopVinyl");
+    _vinylPlayerAnimator.SetTrigger (Constants.VinylplayeranimatorStop);
   }
 
   private void OnMouseUp ()
@@ -64,23 +64,23 @@ public class VinylPlayerHandler : MonoBehaviour
 
   public void HighlightPlayer ()
   {
-    if (_vinylPlayerAnimator.GetBool ("TapToTempoOn"))
+    if (_vinylPlayerAnimator.GetBool (Constants.VinylplayeranimatorTapToTempoOn))
       return;
     
-    _vinylPlayerAnimator.SetBool ("TapToTempoOn", true);
+    _vinylPlayerAnimator.SetBool (Constants.VinylplayeranimatorTapToTempoOn, true);
   }
 
   public void UnhighlightPlayer ()
   {
-    if (!_vinylPlayerAnimator.GetBool ("TapToTempoOn"))
+    if (!_vinylPlayerAnimator.GetBool (Constants.VinylplayeranimatorTapToTempoOn))
       return;
 
-    _vinylPlayerAnimator.SetBool ("TapToTempoOn", false);
+    _vinylPlayerAnimator.SetBool (Constants.VinylplayeranimatorTapToTempoOn, false);
   }
 
   public void PlayClickAnimation ()
   {
-    _vinylPlayerAnimator.SetTrigger ("Click");
+    _vinylPlayerAnimator.SetTrigger (Constants.VinylplayeranimatorClick);
   }
   public void FlashPlayer (float waitSeconds, float durationSeconds)
   {
