@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The city jobs: start, clubs and gig choice, promo package, ads, back.</summary>
+    /// <summary>The city: start, clubs and gig choice, promo package, ads, back.</summary>
     public class CityTests : GameTest
     {
         static void SaveSmileys(params (int club, int gig, int level, int stars)[] gigs) =>

@@ -11,7 +11,7 @@ using State = Constants.SongState;
 
 namespace Tests
 {
-    /// <summary>The gig jobs: start, play a record, mix, pause and quit, the end; and the rules they rest on.</summary>
+    /// <summary>The gig: start, play a record, mix, pause and quit, the end; and the rules they rest on.</summary>
     public class GigTests : GameTest
     {
         static GameController Gig => Singleton<GameController>.Instance;
